@@ -1,0 +1,15 @@
+using System;
+
+namespace DP900Library
+{
+    public class RaceCompletedEventArgs : EventArgs
+    {
+        public RaceModel race { get; set; }
+        public RunModel runL { get; set; }
+        public RunModel runR { get; set; }
+        /// <summary>
+        /// All three members start non-null so handlers can read them without null checks.
+        /// </summary>
+        public RaceCompletedEventArgs() { race = new RaceModel(); runL = new RunModel(); runR = new RunModel(); }
+    }
+}

@@ -1,0 +1,21 @@
+namespace DP900Library
+{
+    /// <summary>
+    /// One row per racer, counting cars entered and buy-backs bought alongside the per-item and
+    /// total amounts.
+    /// </summary>
+    public class moneyModel
+    {
+        public long racerId { get; set; }
+
+        public int numberOfCars { get; set; }
+
+        public int numberOfBuyBacks { get; set; }
+
+        public decimal cost { get; set; }
+
+        public decimal BuyBackCost { get; set; }
+
+        public decimal CarCost { get; set; }
+    }
+}

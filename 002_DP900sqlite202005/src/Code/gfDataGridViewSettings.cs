@@ -1,0 +1,17 @@
+namespace DP900sqlite_202005.Code
+{
+    internal sealed partial class gfDataGridViewSetting
+    {
+        /// <summary>
+        /// One synchronized instance shared by every grid for reads and saves.
+        /// </summary>
+        static gfDataGridViewSetting _defaultInstace =
+            (gfDataGridViewSetting)
+            Synchronized(new gfDataGridViewSetting());
+
+        public static gfDataGridViewSetting Default
+        {
+            get { return _defaultInstace; }
+        }
+    }
+}
