@@ -125,7 +125,9 @@ namespace DP900Library
                               )");
                   // Seeding a first tournament also sets TournamentID to that row, so the bracket
                   // calls that filter by TournamentID have a current tournament right after the
-                  // upgrade.
+                  // upgrade. The insert writes every TournamentModel column, so the added columns
+                  // must be there first.
+                  AddTournamentTypeAndIndexTimeToTournamentTable();
                   CreateNewBracketTournamentRecord("From Old version","select","select");
                 }
 
@@ -723,7 +725,7 @@ namespace DP900Library
             CarModel car;
             using (IDbConnection cnn = new SQLiteConnection(LoadConnectionString()))
             {
-                car =  cnn.Query<CarModel>("SELECT * FROM Bracket WHERE name=@name", new { name = carName }).FirstOrDefault();
+                car =  cnn.Query<CarModel>("SELECT * FROM Car WHERE name=@name", new { name = carName }).FirstOrDefault();
 
                 if (car != null)
                 {
@@ -916,8 +918,7 @@ namespace DP900Library
         {
             using (IDbConnection cnn = new SQLiteConnection(LoadConnectionString()))
             {
-                // Dapper matches parameter names without regard to case, so Id fills @id.
-                return cnn.Query<CarModel>("SELECT * FROM CAR WHERE Racerid=@id", new { Id = id }).ToList();
+                return cnn.Query<CarModel>("SELECT * FROM CAR WHERE Racerid=@id", new { id }).ToList();
             }
         }
 
@@ -925,7 +926,7 @@ namespace DP900Library
         {
             using (IDbConnection cnn = new SQLiteConnection(LoadConnectionString()))
             {
-                return cnn.Query<CarModel>("SELECT * FROM CAR WHERE Racerid=@id", new { Id = id }).ToList();
+                return cnn.Query<CarModel>("SELECT * FROM CAR WHERE Racerid=@id", new { id }).ToList();
             }
         }
 
@@ -1076,7 +1077,7 @@ namespace DP900Library
         {
             using (IDbConnection cnn = new SQLiteConnection(LoadConnectionString()))
             {
-                return cnn.Query<ClassModel>("SELECT * FROM CAR WHERE Id=@id", new { id = id }).FirstOrDefault();
+                return cnn.Query<ClassModel>("SELECT * FROM CarClass WHERE Id=@id", new { id = id }).FirstOrDefault();
             }
         }
 
