@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Windows.Controls;
 using System.IO.Ports;
 using System.Windows;
 using System.Windows.Forms;
@@ -228,7 +227,7 @@ namespace DP900sqlite_202005
             catch
             {
                 // shouldn't get here. FlashLights() will throw an error first
-                System.Windows.MessageBox.Show("Error in start race");
+                MessageBox.Show("Error in start race");
             }
             
             // Start runs every race; detaching first keeps a single handler attached.
@@ -392,7 +391,7 @@ namespace DP900sqlite_202005
 
             if (SerialPorts.Length == 0)
             {
-                System.Windows.MessageBox.Show("No ports...Pelrazo not found on system");
+                MessageBox.Show("No ports...Pelrazo not found on system");
                 return;
             }
             for (int i = 0; i < SerialPorts.Length; i++)
@@ -424,7 +423,7 @@ namespace DP900sqlite_202005
             }
             if (PelrazoFound == false)
             {
-                System.Windows.MessageBox.Show("Pelrazo Interface Not found");
+                MessageBox.Show("Pelrazo Interface Not found");
             }
         }
         /// <summary>
@@ -436,7 +435,7 @@ namespace DP900sqlite_202005
            
             if (portName == "")
             {
-                System.Windows.MessageBox.Show("Port not Selected or no Ports Found");
+                MessageBox.Show("Port not Selected or no Ports Found");
                 
                 return;
             }
@@ -470,7 +469,7 @@ namespace DP900sqlite_202005
                 catch (Exception)
                 {
                     
-                    System.Windows.MessageBox.Show("Hey! I don't think your Pelrazo interface is plugged in \r\n  or this computer has no internet access so you may need to manually install USB driver.\r\nYou can go to settings and put it in Demo mode if you want to try the software with no hardware");
+                    MessageBox.Show("Hey! I don't think your Pelrazo interface is plugged in \r\n  or this computer has no internet access so you may need to manually install USB driver.\r\nYou can go to settings and put it in Demo mode if you want to try the software with no hardware");
                     
                 }
             }

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Windows;
+using System.Windows.Forms;
 using System.Timers;  //used for hardware timer - not a race timer
 using System.IO.Ports;
 using System.Collections;
@@ -930,6 +930,30 @@ namespace DP900sqlite_202005
         /// Dial-ins go out with the start command in Start, so nothing is sent here.
         /// </summary>
         public void SendDialin(string dialin1="0", string dialin2="0")
+        {
+            //n/a to dp900 swift
+        }
+
+        /// <summary>
+        /// The start and finish boxes keep no master-time hold, so there is nothing to sync: the
+        /// result stays empty.
+        /// </summary>
+        public structSyncResult SyncMasterTime()
+        {
+            return new structSyncResult();  //n/a to dp900 swift
+        }
+
+        public structSyncResult SyncMasterCheck()
+        {
+            return new structSyncResult();  //n/a to dp900 swift
+        }
+
+        public void GetMasterTimeHold(string address)
+        {
+            //n/a to dp900 swift
+        }
+
+        public void GetMasterLeftGreenTime()
         {
             //n/a to dp900 swift
         }

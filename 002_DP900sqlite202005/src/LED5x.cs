@@ -1,8 +1,7 @@
 using System;
 using System.IO.Ports;
-using System.Windows;
+using System.Windows.Forms;
 using System.Timers;
-using System.Windows.Controls;
 using DP900Library;
 
 namespace DP900sqlite_202005

@@ -62,7 +62,7 @@ namespace DP900sqlite_202005.Code
             }
             catch
             {
-                System.Windows.MessageBox.Show("Error in start race");
+                System.Windows.Forms.MessageBox.Show("Error in start race");
             }
 
             // after each race start, the sensor status was being polled rapidly, this stops that:

@@ -43,6 +43,9 @@ namespace DP900sqlite_202005.Code
                     gfDataGridViewSetting.Default.ColumnOrder = new Dictionary<string, List<ColumnOrderItem>>();
                 // Keyed by control Name, so grids sharing a name overwrite each other's layout.
                 gfDataGridViewSetting.Default.ColumnOrder[this.Name] = displayIndexOrderList;
+                // Set again, since Mono's settings store serializes a setting only when it is set,
+                // not when the dictionary it holds changes.
+                gfDataGridViewSetting.Default.ColumnOrder = gfDataGridViewSetting.Default.ColumnOrder;
                 gfDataGridViewSetting.Default.Save();
             }
         }
