@@ -58,6 +58,8 @@ namespace DP900Library
         }
         public void LogRace(RunModel runLeft, RunModel runRight)
         {
+            DataAccess.SaveRun(runLeft);
+            DataAccess.SaveRun(runRight);
         }
 
         /// <summary>

@@ -34,6 +34,7 @@ namespace DP900sqlite_202005
             demoChanged = chkDemo.Checked;
             
             loadTrackTab();
+            loadTreeTab();
             loadPrinterTab();
             loadRandomTreeStartDelayTab();
             loadSign5xComPorts();
@@ -284,6 +285,7 @@ namespace DP900sqlite_202005
             if (isClosingPending)
                 return;
 
+            setValidValues();
             // Saved before the restart check so the restarted program starts with the new values.
             SettingsManager.SaveAllSettings(Application.ProductName, this);
             
