@@ -1,0 +1,275 @@
+using System;
+using System.Collections.Generic;
+using System.Data.SQLite;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Dapper;
+using DP900Library;
+using DP900sqlite_202005;
+using DP900sqlite_202005.Code;
+using Xunit;
+
+namespace DP900Tests
+{
+    [Collection("program")]
+    public class ProgramTests
+    {
+        [Fact]
+        public void DemoRaceFromStartLogsBothRunsWithOneWinnerAndWritesTheLivePage()
+        {
+            string left = "Left" + Guid.NewGuid().ToString("N");
+            g.FrmMain.txtLeftRacer.Text = left;
+            g.FrmMain.txtLeftCar.Text = "Nova";
+            g.FrmMain.txtLeftDialin.Text = "7.25";
+            g.FrmMain.txtRightRacer.Text = "Right" + Guid.NewGuid().ToString("N");
+            g.FrmMain.txtRightCar.Text = "Vega";
+            g.FrmMain.txtRightDialin.Text = "7.5";
+
+            g.FrmMain.RemoteStartButton();
+
+            List<RunModel> runs = DataAccess.GetLastRaces(2);
+            RacerModel racer = DataAccess.GetRacerByName(left);
+            RunModel runL = runs.Single(r => r.RacerId == racer.id);
+            Assert.Equal(new[] { 1, 7.25M }, new[] { runL.LaneNum, runL.Dialin });
+            Assert.Equal(7.25M, DataAccess.GetCarById(runL.CarId).Dialin);
+            Assert.Equal(new[] { 1, 2 }, runs.Select(r => r.Position).OrderBy(p => p));
+            Assert.Contains(left, File.ReadAllText(MyFiles.myDataPath + "aLiveRaceData.html"));
+        }
+
+        [Fact]
+        public void HardwareIsChosenFromTheSettings()
+        {
+            frmSettings saved = g.FrmSettings;
+            try
+            {
+                g.FrmSettings = new frmSettings();
+                Assert.IsType<Demo>(Program.CreateHardware());
+                g.FrmSettings.chkDemo.Checked = false;
+                g.FrmSettings.cmbSystemType.Text = "DP903_Wireless";
+                Assert.IsType<DP903>(Program.CreateHardware());
+                g.FrmSettings.cmbSystemType.Text = "DP900_Wireless";
+                Assert.IsType<DP900sqlite_202005.Code.DP902b>(Program.CreateHardware());
+            }
+            finally
+            {
+                g.FrmSettings = saved;
+            }
+        }
+
+        [Fact]
+        public void SettingsSavedOnCloseAreValidAndComeBackInANewWindow()
+        {
+            frmSettings saved = g.FrmSettings;
+            try
+            {
+                string track = "Track" + Guid.NewGuid().ToString("N");
+                g.FrmSettings = new frmSettings();
+                g.FrmSettings.Show();
+                g.FrmSettings.txtTrackName.Text = track;
+                g.FrmSettings.cmbDecimalPlaces.Text = "7";
+                g.FrmSettings.txtSpeedTrap.Text = "66";
+                g.FrmSettings.Close();
+                Assert.Equal(66M, g.Controller.SpeedTrapInInches);
+
+                g.FrmSettings = new frmSettings();
+                g.FrmSettings.Show();
+                Assert.Equal(new[] { track, "4" }, new[] { g.FrmSettings.txtTrackName.Text, g.FrmSettings.cmbDecimalPlaces.Text });
+                g.FrmSettings.Hide();
+            }
+            finally
+            {
+                g.FrmSettings = saved;
+                g.Controller.SpeedTrapInInches = saved.txtSpeedTrap.Text.StrToDecimal(3);
+            }
+        }
+
+        [Fact]
+        public void ResultsGridKeepsItsColumnLayoutAndHidesMissingTimes()
+        {
+            CarModel car = ProgramFixture.NewCar("Grid");
+            DataAccess.SaveRun(new RunModel { RacerId = car.Racerid, CarId = car.id, RT = frmRaceResultsGrid.defaultTime, ET = 7.5M });
+            // The default layout, whatever an earlier run kept.
+            gfDataGridViewSetting.Default.ColumnOrder = null;
+            frmRaceResultsGrid grid = new frmRaceResultsGrid();
+            grid.Show();
+            Assert.Equal("", grid.dgvRuns.Rows[grid.dgvRuns.RowCount - 1].Cells["RT"].FormattedValue);
+            grid.dgvRuns.Columns["ET"].DisplayIndex = 3;
+            grid.dgvRuns.Columns["ET"].Width = 123;
+            grid.dgvRuns.Columns["WinNotes"].Visible = false;
+            grid.Close();
+
+            grid = new frmRaceResultsGrid();
+            grid.Show();
+            // Mono's grid places a moved column one off its display index, so the test asks for
+            // the order, not the index: ET now stands before RT.
+            Assert.True(grid.dgvRuns.Columns["ET"].DisplayIndex < grid.dgvRuns.Columns["RT"].DisplayIndex);
+            Assert.Equal(123, grid.dgvRuns.Columns["ET"].Width);
+            Assert.False(grid.dgvRuns.Columns["WinNotes"].Visible);
+            grid.Close();
+        }
+
+        [Fact]
+        public void WebPagesShowTheLoggedRunsAndTheCurrentRound()
+        {
+            CarModel car = ProgramFixture.NewCar("Webcar");
+            string racer = DataAccess.GetRacerById(car.Racerid).Name;
+            DataAccess.SaveRun(new RunModel { RacerId = car.Racerid, CarId = car.id, LaneNum = 2, RT = 0.012M, ET = 7.5M, Speed = 95.5M, Position = 1 });
+            int previous = DataAccess.TournamentID;
+            try
+            {
+                DataAccess.CreateNewBracketTournamentRecord("Web", "Pro Tree", "Street");
+                DataAccess.SaveBrackets(new List<BracketModel>
+                {
+                    new BracketModel { TournementId = DataAccess.TournamentID, Round = 1, RaceNum = 1, Lane = 1, RacerId = car.Racerid, Name = "first", Win = 1 },
+                    new BracketModel { TournementId = DataAccess.TournamentID, Round = 2, RaceNum = 2, Lane = 2, RacerId = car.Racerid, Name = "lost", Win = 2 },
+                    new BracketModel { TournementId = DataAccess.TournamentID, Round = 2, RaceNum = 1, Lane = 1, RacerId = car.Racerid, Name = "won", Win = 1 }
+                });
+                web page = newWeb();
+                page.UpdateLoggedRaces();
+                page.UpdateHTMLfileByRacenumAndLane(new RaceCompletedEventArgs());
+            }
+            finally
+            {
+                DataAccess.TournamentID = previous;
+            }
+
+            string[] logged = File.ReadAllText(MyFiles.myDataPath + "aLoggedRaces.html").Split(new[] { "<br>" }, StringSplitOptions.None);
+            string header = logged.Single(l => l.EndsWith("WIN"));
+            string row = logged.Single(l => l.Contains(racer.Substring(0, 16)));
+            Assert.Equal(header.IndexOf("RACER"), row.IndexOf(racer.Substring(0, 16)));
+            Assert.Equal(header.IndexOf("CAR"), row.IndexOf("Webcar"));
+            Assert.Equal(header.IndexOf("WIN"), row.LastIndexOf("W"));
+            Assert.StartsWith("2 ", row.Substring(6));
+
+            string bracket = File.ReadAllText(MyFiles.myDataPath + "aBracket.html");
+            Assert.DoesNotContain("first", bracket);
+            Assert.True(bracket.IndexOf("won") < bracket.IndexOf("lost"));
+            Assert.Contains("won".PadRight(16) + "1 W", bracket);
+            Assert.Contains("lost".PadRight(16) + "2 L", bracket);
+        }
+
+        /// <summary>
+        /// A web whose race handler goes to a hardware of its own, so it answers no other test's
+        /// race.
+        /// </summary>
+        static web newWeb()
+        {
+            IHardware hardware = g.Hardware;
+            g.Hardware = new Demo();
+            web page = new web();
+            g.Hardware = hardware;
+            return page;
+        }
+
+        [Fact]
+        public void Dp903TurnsStartAndFinishPacketsIntoACompletedRace()
+        {
+            CarModel left = ProgramFixture.NewCar("L903");
+            CarModel right = ProgramFixture.NewCar("R903");
+            DP903 dp903 = new DP903();
+            RaceCompletedEventArgs completed = null;
+            dp903.RaceCompletedEvent += (sender, e) => completed = e;
+            setField(dp903, "raceArgs", new RaceCompletedEventArgs
+            {
+                runL = new RunModel { CarId = left.id },
+                runR = new RunModel { CarId = right.id }
+            });
+            dp903.isRaceOn = true;
+            IHardware hardware = g.Hardware;
+            g.Hardware = dp903;
+            try
+            {
+                decode(dp903, "@ps1S4523,-120,12000,12100,");
+                decode(dp903, "@pf2F100000,-999999,105000,110000");
+            }
+            finally
+            {
+                g.Hardware = hardware;
+            }
+
+            Assert.Equal(new[] { 0.4523M, 10.0477M, 10M, g.Controller.CalculateSpeed(10M, 10.5M) },
+                new[] { completed.runL.RT, completed.runL.ET, completed.runL.ITspeed, completed.runL.Speed });
+            Assert.Equal(new[] { -0.012M, 11.012M, RunModel.notValid }, new[] { completed.runR.RT, completed.runR.ET, completed.runR.Speed });
+            // The right lane red-lit.
+            Assert.Equal(new[] { 1, 2 }, new[] { completed.runL.Position, completed.runR.Position });
+            Assert.False(dp903.isRaceOn);
+        }
+
+        [Fact]
+        public void Dp902TurnsStagePacketsAndSensorPacketsIntoEvents()
+        {
+            CarModel left = ProgramFixture.NewCar("L902");
+            CarModel right = ProgramFixture.NewCar("R902");
+            DP902 dp902 = new DP902();
+            StageSensorsstatusEventArgs stage = null;
+            RaceCompletedEventArgs completed = null;
+            dp902.StageStatusEvent += (sender, e) => stage = e;
+            dp902.RaceCompletedEvent += (sender, e) => completed = e;
+            decode(dp902, "@0102123Mp-ps\r");
+            Assert.Equal(new[] { true, false, true, true }, new[] { stage.LeftPrestage, stage.LeftStage, stage.RightPrestage, stage.RightStage });
+
+            setField(dp902, "raceArgs", new RaceCompletedEventArgs
+            {
+                runL = new RunModel { CarId = left.id },
+                runR = new RunModel { CarId = right.id }
+            });
+            dp902.isRaceOn = true;
+            IHardware hardware = g.Hardware;
+            g.Hardware = dp902;
+            try
+            {
+                decode(dp902, "@0102123x10000,20000\r");
+                foreach (string sensor in new[] { "S3=14523", "S4=20500", "S13=98765", "S14=99000" })
+                    decode(dp902, "@0103123" + sensor + "\r");
+            }
+            finally
+            {
+                g.Hardware = hardware;
+            }
+
+            Assert.Equal(new[] { 0.4523M, 8.8765M, 8.4242M }, new[] { completed.runL.RT, completed.runL.TT, completed.runL.ET });
+            Assert.Equal(new[] { 0.05M, 7.9M, 7.85M }, new[] { completed.runR.RT, completed.runR.TT, completed.runR.ET });
+            Assert.Equal(new[] { 2, 1 }, new[] { completed.runL.Position, completed.runR.Position });
+        }
+
+        /// <summary>
+        /// Mono never raises the serial port's DataReceived, so packets go to the decoder directly.
+        /// </summary>
+        static void decode(object hardware, string packet)
+        {
+            hardware.GetType().GetMethod("decodePacket", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(hardware, new object[] { packet });
+        }
+
+        static void setField(object hardware, string name, object value)
+        {
+            hardware.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(hardware, value);
+        }
+
+        [Fact]
+        public void UpdateDatabaseCopiesRacersAndCarsFromTheOldDatabase()
+        {
+            string name = "Old" + Guid.NewGuid().ToString("N");
+            using (SQLiteConnection old = new SQLiteConnection("Data Source=DP900.db"))
+            {
+                old.Execute("CREATE TABLE Racer (id INTEGER PRIMARY KEY, Bib TEXT, Name TEXT); CREATE TABLE Car (id INTEGER PRIMARY KEY, Racerid INTEGER, Name TEXT)");
+                old.Execute("INSERT INTO Racer (id, Bib, Name) VALUES (900001, @name, @name)", new { name });
+                old.Execute("INSERT INTO Car (id, Racerid, Name) VALUES (900001, 900001, 'Old car')");
+            }
+
+            new UpdateDatabase().Update();
+
+            Assert.Equal(900001, DataAccess.GetRacerByName(name).id);
+            Assert.Equal("Old car", DataAccess.GetCarByCarNameAndRacerId("Old car", 900001).Name);
+        }
+
+        [Fact]
+        public void ErrorsAreAppendedToTheLogInTheDataFolder()
+        {
+            string message = "Error " + Guid.NewGuid().ToString("N");
+            ErrorLogger.LogError(message);
+            ErrorLogger.LogError(message);
+            Assert.Equal(2, File.ReadAllLines(MyFiles.myDataPath + "errorLog.txt").Count(l => l.EndsWith(": " + message)));
+        }
+    }
+}
