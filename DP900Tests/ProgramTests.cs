@@ -89,8 +89,11 @@ namespace DP900Tests
         {
             CarModel car = ProgramFixture.NewCar("Grid");
             DataAccess.SaveRun(new RunModel { RacerId = car.Racerid, CarId = car.id, RT = frmRaceResultsGrid.defaultTime, ET = 7.5M });
-            // The default layout, whatever an earlier run kept.
+            // The default layout, whatever an earlier run kept; Reload reads the kept layout back as
+            // a restarted program would.
             gfDataGridViewSetting.Default.ColumnOrder = null;
+            gfDataGridViewSetting.Default.Save();
+            gfDataGridViewSetting.Default.Reload();
             frmRaceResultsGrid grid = new frmRaceResultsGrid();
             grid.Show();
             Assert.Equal("", grid.dgvRuns.Rows[grid.dgvRuns.RowCount - 1].Cells["RT"].FormattedValue);
@@ -98,6 +101,7 @@ namespace DP900Tests
             grid.dgvRuns.Columns["ET"].Width = 123;
             grid.dgvRuns.Columns["WinNotes"].Visible = false;
             grid.Close();
+            gfDataGridViewSetting.Default.Reload();
 
             grid = new frmRaceResultsGrid();
             grid.Show();
@@ -165,28 +169,8 @@ namespace DP900Tests
         [Fact]
         public void Dp903TurnsStartAndFinishPacketsIntoACompletedRace()
         {
-            CarModel left = ProgramFixture.NewCar("L903");
-            CarModel right = ProgramFixture.NewCar("R903");
             DP903 dp903 = new DP903();
-            RaceCompletedEventArgs completed = null;
-            dp903.RaceCompletedEvent += (sender, e) => completed = e;
-            setField(dp903, "raceArgs", new RaceCompletedEventArgs
-            {
-                runL = new RunModel { CarId = left.id },
-                runR = new RunModel { CarId = right.id }
-            });
-            dp903.isRaceOn = true;
-            IHardware hardware = g.Hardware;
-            g.Hardware = dp903;
-            try
-            {
-                decode(dp903, "@ps1S4523,-120,12000,12100,");
-                decode(dp903, "@pf2F100000,-999999,105000,110000");
-            }
-            finally
-            {
-                g.Hardware = hardware;
-            }
+            RaceCompletedEventArgs completed = race(dp903, "@ps1S4523,-120,12000,12100,", "@pf2F100000,-999999,105000,110000");
 
             Assert.Equal(new[] { 0.4523M, 10.0477M, 10M, g.Controller.CalculateSpeed(10M, 10.5M) },
                 new[] { completed.runL.RT, completed.runL.ET, completed.runL.ITspeed, completed.runL.Speed });
@@ -199,38 +183,46 @@ namespace DP900Tests
         [Fact]
         public void Dp902TurnsStagePacketsAndSensorPacketsIntoEvents()
         {
-            CarModel left = ProgramFixture.NewCar("L902");
-            CarModel right = ProgramFixture.NewCar("R902");
             DP902 dp902 = new DP902();
             StageSensorsstatusEventArgs stage = null;
-            RaceCompletedEventArgs completed = null;
             dp902.StageStatusEvent += (sender, e) => stage = e;
-            dp902.RaceCompletedEvent += (sender, e) => completed = e;
             decode(dp902, "@0102123Mp-ps\r");
             Assert.Equal(new[] { true, false, true, true }, new[] { stage.LeftPrestage, stage.LeftStage, stage.RightPrestage, stage.RightStage });
 
-            setField(dp902, "raceArgs", new RaceCompletedEventArgs
-            {
-                runL = new RunModel { CarId = left.id },
-                runR = new RunModel { CarId = right.id }
-            });
-            dp902.isRaceOn = true;
-            IHardware hardware = g.Hardware;
-            g.Hardware = dp902;
-            try
-            {
-                decode(dp902, "@0102123x10000,20000\r");
-                foreach (string sensor in new[] { "S3=14523", "S4=20500", "S13=98765", "S14=99000" })
-                    decode(dp902, "@0103123" + sensor + "\r");
-            }
-            finally
-            {
-                g.Hardware = hardware;
-            }
+            RaceCompletedEventArgs completed = race(dp902, "@0102123x10000,20000\r",
+                "@0103123S3=14523\r", "@0103123S4=20500\r", "@0103123S13=98765\r", "@0103123S14=99000\r");
 
             Assert.Equal(new[] { 0.4523M, 8.8765M, 8.4242M }, new[] { completed.runL.RT, completed.runL.TT, completed.runL.ET });
             Assert.Equal(new[] { 0.05M, 7.9M, 7.85M }, new[] { completed.runR.RT, completed.runR.TT, completed.runR.ET });
             Assert.Equal(new[] { 2, 1 }, new[] { completed.runL.Position, completed.runR.Position });
+        }
+
+        /// <summary>
+        /// A race on hardware as its Start leaves it, with two saved cars, and the packets decoded
+        /// while it is the program's hardware; returns what its RaceCompletedEvent handed on.
+        /// </summary>
+        static RaceCompletedEventArgs race(IHardware hardware, params string[] packets)
+        {
+            RaceCompletedEventArgs completed = null;
+            hardware.RaceCompletedEvent += (sender, e) => completed = e;
+            hardware.GetType().GetField("raceArgs", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(hardware, new RaceCompletedEventArgs
+            {
+                runL = new RunModel { CarId = ProgramFixture.NewCar("Left").id },
+                runR = new RunModel { CarId = ProgramFixture.NewCar("Right").id }
+            });
+            hardware.isRaceOn = true;
+            IHardware saved = g.Hardware;
+            g.Hardware = hardware;
+            try
+            {
+                foreach (string packet in packets)
+                    decode(hardware, packet);
+            }
+            finally
+            {
+                g.Hardware = saved;
+            }
+            return completed;
         }
 
         /// <summary>
@@ -239,11 +231,6 @@ namespace DP900Tests
         static void decode(object hardware, string packet)
         {
             hardware.GetType().GetMethod("decodePacket", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(hardware, new object[] { packet });
-        }
-
-        static void setField(object hardware, string name, object value)
-        {
-            hardware.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(hardware, value);
         }
 
         [Fact]
