@@ -62,14 +62,14 @@ namespace DP900Tests
         [Fact]
         public void MergeCarTwiceUpdatesOneRowAndCarsAreCleanedUp()
         {
-            CarModel car = ProgramFixture.NewCar("Merged", 8.5M);
-            long id = DataAccess.MergeCar(new CarModel { Name = "Merged", Racerid = car.Racerid, Dialin = 9.25M });
-            Assert.Equal(car.id, id);
-            Assert.Equal(9.25M, Assert.Single(DataAccess.GetCarsByRacerid(car.Racerid)).Dialin);
+            long racerId = DataAccess.SaveRacer(new RacerModel { Name = "Racer" + Guid.NewGuid().ToString("N") });
+            long id = DataAccess.MergeCar(new CarModel { Name = "Merged", Racerid = racerId, Dialin = 8.5M });
+            Assert.Equal(id, DataAccess.MergeCar(new CarModel { Name = "Merged", Racerid = racerId, Dialin = 9.25M }));
+            Assert.Equal(9.25M, Assert.Single(DataAccess.GetCarsByRacerid(racerId)).Dialin);
 
-            DataAccess.DeleteRacerById(car.Racerid);
+            DataAccess.DeleteRacerById(racerId);
             Assert.True(DataAccess.DeleteOrphanCars() >= 1);
-            Assert.Null(DataAccess.GetCarById(car.id));
+            Assert.Null(DataAccess.GetCarById(id));
 
             string name = "ByName" + Guid.NewGuid().ToString("N");
             CarModel named = ProgramFixture.NewCar(name);

@@ -25,10 +25,10 @@ namespace DP900Tests
         /// <summary>
         /// A car of a new racer, both saved.
         /// </summary>
-        public static CarModel NewCar(string name, decimal dialin = 0)
+        public static CarModel NewCar(string name)
         {
             long racerId = DataAccess.SaveRacer(new RacerModel { Name = "Racer" + Guid.NewGuid().ToString("N") });
-            CarModel car = new CarModel { Name = name, Racerid = racerId, Dialin = dialin };
+            CarModel car = new CarModel { Name = name, Racerid = racerId };
             DataAccess.SaveCar(car);
             return car;
         }
