@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Data.SQLite;
+using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -35,6 +37,42 @@ namespace DP900Tests
             Assert.Equal(7.25M, DataAccess.GetCarById(runL.CarId).Dialin);
             Assert.Equal(new[] { 1, 2 }, runs.Select(r => r.Position).OrderBy(p => p));
             Assert.Contains(left, File.ReadAllText(MyFiles.myDataPath + "aLiveRaceData.html"));
+        }
+
+        [Fact]
+        public void ResultsAreSpokenInOrderPerTheSoundChoices()
+        {
+            // An espeak-ng of the test's own that writes down what it is given to say.
+            string folder = Path.Combine(Path.GetTempPath(), "DP900Tests-speech-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            string spoken = Path.Combine(folder, "spoken.txt");
+            File.WriteAllText(Path.Combine(folder, "espeak-ng"), "#!/bin/sh\ncat >> '" + spoken + "'\n");
+            Process.Start("chmod", "+x " + Path.Combine(folder, "espeak-ng")).WaitForExit();
+            string path = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", folder + ":" + path);
+            try
+            {
+                g.FrmSound.chkET.Checked = true;
+                g.FrmSound.chkWinner.Checked = true;
+                g.FrmMain.txtLeftRacer.Text = "Speaker" + Guid.NewGuid().ToString("N");
+                g.FrmMain.txtRightRacer.Text = "Speaker" + Guid.NewGuid().ToString("N");
+                g.FrmMain.RemoteStartButton();
+                for (int i = 0; i < 100 && (!File.Exists(spoken) || File.ReadAllLines(spoken).Length < 5); i++)
+                    System.Threading.Thread.Sleep(100);
+            }
+            finally
+            {
+                g.FrmSound.chkET.Checked = false;
+                g.FrmSound.chkWinner.Checked = false;
+                Environment.SetEnvironmentVariable("PATH", path);
+            }
+
+            string[] lines = File.ReadAllLines(spoken);
+            List<RunModel> runs = DataAccess.GetLastRaces(2);
+            RunModel runL = runs.Single(r => r.LaneNum == 1);
+            Assert.Equal(new[] { "left lane ET", "right lane ET", runL.Position == 1 ? "left lane won" : "right lane won" },
+                new[] { lines[0], lines[2], lines[4] });
+            Assert.Equal(RunModel.RoundDown(runL.ET, h.StrToInt(g.FrmSettings.cmbDecimalPlaces.Text)), decimal.Parse(lines[1], CultureInfo.InvariantCulture));
         }
 
         [Fact]
