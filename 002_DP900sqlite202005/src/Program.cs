@@ -26,7 +26,8 @@ namespace DP900sqlite_202005
         /// </summary>
         public static void Start()
         {
-            Directory.CreateDirectory(MyFiles.myDataPath);
+            // The data folder; its getter creates it when missing.
+            _ = MyFiles.myDataPath;
             // The database: created from the shipped schema when it has no tables, then upgraded.
             using (SQLiteConnection cnn = new SQLiteConnection(ConfigurationManager.ConnectionStrings["default"].ConnectionString))
             {
