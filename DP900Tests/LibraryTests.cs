@@ -86,20 +86,27 @@ namespace DP900Tests
         }
 
         [Fact]
-        public void OnlyTheCurrentTournamentsBracketsLoad()
+        public void OnlyTheCurrentTournamentsBracketsLoadAndAreUpdatedByCar()
         {
             int previous = DataAccess.TournamentID;
             try
             {
+                long carId = ProgramFixture.NewCar("Bracketed").id;
+                DataAccess.CreateNewBracketTournamentRecord("Earlier", "Pro Tree", "Street");
+                DataAccess.SaveBrackets(new List<BracketModel> { new BracketModel { TournementId = DataAccess.TournamentID, CarId = carId, Name = "earlier" } });
                 DataAccess.CreateNewBracketTournamentRecord("Brackets", "Pro Tree", "Street");
                 int current = DataAccess.TournamentID;
                 DataAccess.SaveBrackets(new List<BracketModel>
                 {
-                    new BracketModel { TournementId = current, Round = 1, Name = "mine", RT = 0.0123M },
+                    new BracketModel { TournementId = current, Round = 1, CarId = carId, Name = "mine", RT = 0.0123M },
                     new BracketModel { TournementId = current + 1000, Round = 1, Name = "other" }
                 });
                 BracketModel loaded = Assert.Single(DataAccess.LoadBracketsList());
                 Assert.Equal(new object[] { "mine", 0.0123M }, new object[] { loaded.Name, loaded.RT });
+
+                // The car raced in the earlier tournament too; only this tournament's row changes.
+                DataAccess.UpdateBracketByCarid(new BracketModel { TournementId = current, Round = 1, CarId = carId, Name = "mine", ET = 7.5M });
+                Assert.Equal(7.5M, Assert.Single(DataAccess.LoadBracketsList()).ET);
             }
             finally
             {

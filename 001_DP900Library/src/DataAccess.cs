@@ -181,8 +181,9 @@ namespace DP900Library
                     cnn.Execute(sqlStatement, new { Status = newStatus, TournamentId = tournamentId });
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show("Error updating tournament status: " + ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -487,10 +488,10 @@ namespace DP900Library
             long mycarid = bracket.CarId;
             using (IDbConnection cnn = new SQLiteConnection(LoadConnectionString()))
             {
-                 // This takes the first bracket holding the car in any tournament. A bracket with
-                 // this CarId must exist, because otherwise tempBracket is null and the Id copy
-                 // throws.
-                 tempBracket = cnn.Query<BracketModel>("SELECT * FROM Bracket WHERE carid=@carid", new { carid = mycarid }).FirstOrDefault();
+                 // This takes the first bracket holding the car in the current tournament. A
+                 // bracket with this CarId must exist there, because otherwise tempBracket is null
+                 // and the Id copy throws.
+                 tempBracket = cnn.Query<BracketModel>("SELECT * FROM Bracket WHERE carid=@carid AND tournementid=@TournamentId", new { carid = mycarid, TournamentId = TournamentID }).FirstOrDefault();
             }
             bracket.Id = tempBracket.Id;
             UpdateBracket(bracket);
@@ -564,7 +565,7 @@ namespace DP900Library
             using (IDbConnection cnn = new SQLiteConnection(LoadConnectionString()))
             {
                 // An id of 0 marks a racer not yet stored. Any other id is treated as an existing
-                // row. Errors are dropped silently in both branches.
+                // row. An error in either branch is shown, and nothing is stored.
                 if (racer.id == 0)
                 {
                     try
@@ -572,8 +573,9 @@ namespace DP900Library
                         racer.Bib = racer.Name;
                         cnn.Insert(racer);
                     }
-                    catch
+                    catch (Exception ex)
                     {
+                        MessageBox.Show("Problem in DataAccess.MergeRacer: " + ex.Message);
                         return;
                     }
                     
@@ -585,7 +587,7 @@ namespace DP900Library
                         racer.Bib = racer.Name;
                         cnn.Update(racer);
                     }
-                    catch { return; }
+                    catch (Exception ex) { MessageBox.Show("Problem in DataAccess.MergeRacer: " + ex.Message); return; }
                 }
             }
         }

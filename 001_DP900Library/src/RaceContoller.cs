@@ -226,7 +226,7 @@ namespace DP900Library
                 }
             }
             //if not a heads up race
-            if ((dlLeft != 0) && (dlRight != 0))
+            if ((dlLeft != 0) || (dlRight != 0))
             {
                 //Both breakout check for ET - DI
                 if (runLeft.ET_DI < 0 && runRight.ET_DI < 0)
