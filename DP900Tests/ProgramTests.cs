@@ -2,10 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.Data.SQLite;
 using System.Diagnostics;
+using System.Drawing;
+using System.Drawing.Printing;
 using System.Globalization;
 using System.IO;
+using System.IO.Ports;
 using System.Linq;
 using System.Reflection;
+using System.Text;
+using System.Threading.Tasks;
+using System.Windows.Forms;
 using Dapper;
 using DP900Library;
 using DP900sqlite_202005;
@@ -88,6 +94,12 @@ namespace DP900Tests
                 Assert.IsType<DP903>(Program.CreateHardware());
                 g.FrmSettings.cmbSystemType.Text = "DP900_Wireless";
                 Assert.IsType<DP900sqlite_202005.Code.DP902b>(Program.CreateHardware());
+
+                // DPspeed sends through the port that DP902's OpenComPort keeps.
+                g.FrmSettings.cmbSystemType.Text = "DPspeed_finish_Wireless";
+                IHardware speed = Program.CreateHardware();
+                typeof(DP902).GetField("serialPort", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(speed, new SerialPort("COM9"));
+                Assert.NotEqual("Serial Port Not Open", speed.GetVersion());
             }
             finally
             {
@@ -113,6 +125,11 @@ namespace DP900Tests
                 g.FrmSettings = new frmSettings();
                 g.FrmSettings.Show();
                 Assert.Equal(new[] { track, "4" }, new[] { g.FrmSettings.txtTrackName.Text, g.FrmSettings.cmbDecimalPlaces.Text });
+
+                // Only the user's close is turned into a hide; the application's exit goes on.
+                FormClosingEventArgs exit = new FormClosingEventArgs(CloseReason.ApplicationExitCall, false);
+                typeof(Form).GetMethod("OnFormClosing", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(g.FrmSettings, new object[] { exit });
+                Assert.False(exit.Cancel);
                 g.FrmSettings.Hide();
             }
             finally
@@ -170,6 +187,9 @@ namespace DP900Tests
                 web page = newWeb();
                 page.UpdateLoggedRaces();
                 page.UpdateHTMLfileByRacenumAndLane(new RaceCompletedEventArgs());
+                // The right lane's racer and car are not stored.
+                typeof(web).GetMethod("updateLiveRaceData", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(page,
+                    new object[] { new RaceCompletedEventArgs { runL = new RunModel { RacerId = car.Racerid, CarId = car.id } } });
             }
             finally
             {
@@ -189,6 +209,7 @@ namespace DP900Tests
             Assert.True(bracket.IndexOf("won") < bracket.IndexOf("lost"));
             Assert.Contains("won".PadRight(16) + "1 W", bracket);
             Assert.Contains("lost".PadRight(16) + "2 L", bracket);
+            Assert.Contains(racer, File.ReadAllText(MyFiles.myDataPath + "aLiveRaceData.html"));
         }
 
         /// <summary>
@@ -208,6 +229,7 @@ namespace DP900Tests
         public void Dp903TurnsStartAndFinishPacketsIntoACompletedRace()
         {
             DP903 dp903 = new DP903();
+            Assert.False(completesOnCancel(dp903));
             RaceCompletedEventArgs completed = race(dp903, "@ps1S4523,-120,12000,12100,", "@pf2F100000,-999999,105000,110000");
 
             Assert.Equal(new[] { 0.4523M, 10.0477M, 10M, g.Controller.CalculateSpeed(10M, 10.5M) },
@@ -222,6 +244,7 @@ namespace DP900Tests
         public void Dp902TurnsStagePacketsAndSensorPacketsIntoEvents()
         {
             DP902 dp902 = new DP902();
+            Assert.False(completesOnCancel(dp902));
             StageSensorsstatusEventArgs stage = null;
             dp902.StageStatusEvent += (sender, e) => stage = e;
             decode(dp902, "@0102123Mp-ps\r");
@@ -233,6 +256,70 @@ namespace DP900Tests
             Assert.Equal(new[] { 0.4523M, 8.8765M, 8.4242M }, new[] { completed.runL.RT, completed.runL.TT, completed.runL.ET });
             Assert.Equal(new[] { 0.05M, 7.9M, 7.85M }, new[] { completed.runR.RT, completed.runR.TT, completed.runR.ET });
             Assert.Equal(new[] { 2, 1 }, new[] { completed.runL.Position, completed.runR.Position });
+            // A race that has ended is not completed a second time.
+            Assert.False(completesOnCancel(dp902));
+        }
+
+        /// <summary>
+        /// Whether a CancelRace raises RaceCompletedEvent.
+        /// </summary>
+        static bool completesOnCancel(IHardware hardware)
+        {
+            bool raised = false;
+            EventHandler<RaceCompletedEventArgs> handler = (sender, e) => raised = true;
+            hardware.RaceCompletedEvent += handler;
+            hardware.CancelRace();
+            hardware.RaceCompletedEvent -= handler;
+            return raised;
+        }
+
+        [Fact]
+        public void CommandsQueuedFromSeveralThreadsKeepAddressAndDataPaired()
+        {
+            foreach (IHardware hardware in new IHardware[] { new DP902(), new DP903() })
+            {
+                Queue<string> addresses = queue(hardware, "qAddress");
+                Queue<string> data = queue(hardware, "qData");
+                Task.WaitAll(Enumerable.Range(0, 4).Select(i => Task.Factory.StartNew(() =>
+                {
+                    for (int n = 0; n < 20000; n++)
+                        hardware.RunLightShow();
+                }, TaskCreationOptions.LongRunning)).ToArray());
+                lock (addresses)
+                {
+                    Assert.Equal(addresses.Count, data.Count);
+                    addresses.Clear();
+                    data.Clear();
+                }
+            }
+        }
+
+        static Queue<string> queue(IHardware hardware, string name)
+        {
+            return (Queue<string>)hardware.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(hardware);
+        }
+
+        [Fact]
+        public void PrintGoesOnToAnotherPageWhenTheLinesFillOne()
+        {
+            DGPrint print = new DGPrint();
+            typeof(DGPrint).GetField("streamToPrint", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(print,
+                new StreamReader(new MemoryStream(Encoding.UTF8.GetBytes(string.Join("\r\n", Enumerable.Range(1, 100))))));
+            typeof(DGPrint).GetField("printFont", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(print, new Font("Arial", 10));
+            MethodInfo printPage = typeof(DGPrint).GetMethod("pd_PrintPage", BindingFlags.NonPublic | BindingFlags.Instance);
+            int pages = 0;
+            using (Bitmap bitmap = new Bitmap(100, 100))
+            using (Graphics graphics = Graphics.FromImage(bitmap))
+            {
+                PrintPageEventArgs page;
+                do
+                {
+                    page = new PrintPageEventArgs(graphics, new Rectangle(0, 0, 100, 200), new Rectangle(0, 0, 100, 250), null);
+                    printPage.Invoke(print, new object[] { print, page });
+                    pages++;
+                } while (page.HasMorePages && pages < 100);
+            }
+            Assert.InRange(pages, 2, 99);
         }
 
         /// <summary>

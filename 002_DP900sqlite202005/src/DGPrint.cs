@@ -36,6 +36,8 @@ namespace DP900sqlite_202005
             // not cut off the text.
             pd.Print();
             writer.Close();
+            pd.Dispose();
+            printFont.Dispose();
 
 
 
@@ -52,13 +54,14 @@ namespace DP900sqlite_202005
             string line = null;
             float linesPerPage = ev.MarginBounds.Height / printFont.GetHeight(ev.Graphics);
 
-            // All remaining text is read at once, so Peek then returns -1 and HasMorePages is
-            // false: the output is always a single page.
-            line = streamToPrint.ReadToEnd();
-
-            yPos = topMargin + (count * printFont.GetHeight(ev.Graphics));
-            ev.Graphics.DrawString(line, printFont, Brushes.Black, leftMargin, yPos, new StringFormat());
-            count++;
+            // Lines are read one at a time until the page is full; what is left goes on the next
+            // page.
+            while (count < linesPerPage && ((line = streamToPrint.ReadLine()) != null))
+            {
+                yPos = topMargin + (count * printFont.GetHeight(ev.Graphics));
+                ev.Graphics.DrawString(line, printFont, Brushes.Black, leftMargin, yPos, new StringFormat());
+                count++;
+            }
             if (streamToPrint.Peek() >= 0)
             {
                 ev.HasMorePages = true;

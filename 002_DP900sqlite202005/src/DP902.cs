@@ -19,7 +19,7 @@ namespace DP900sqlite_202005
         /// marker cannot grow comString without bound.
         /// </summary>
         private const int packetMaxLength = 100;
-        private SerialPort serialPort;
+        protected SerialPort serialPort;
         /// <summary>
         /// Static, so the partial packet being assembled is shared by every instance.
         /// </summary>
@@ -47,8 +47,9 @@ namespace DP900sqlite_202005
         protected List<string> dataList = new List<string>();
         protected Queue<string[,]> strQueueComData = new Queue<string[,]>();
         /// <summary>
-        /// This queue runs parallel to qData: entry n of each forms one command. Enqueue and
-        /// dequeue both together, or addresses shift onto the wrong data.
+        /// This queue runs parallel to qData: entry n of each forms one command. Both are enqueued
+        /// and dequeued together under a lock on qAddress, since the timers, the UI and the port's
+        /// thread all queue; otherwise addresses shift onto the wrong data.
         /// </summary>
         protected Queue<string> qAddress = new Queue<string>();
         protected Queue<string> qData = new Queue<string>();
@@ -368,13 +369,14 @@ namespace DP900sqlite_202005
         }
       
         /// <summary>
-        /// Handlers get RaceCompletedEvent while isRaceOn is still true. Before any Start, raceArgs
-        /// is null, and that is what they receive.
+        /// Handlers get RaceCompletedEvent only for a race that is on, while isRaceOn is still
+        /// true; before any Start, or after the race has ended, there is nothing to complete.
         /// </summary>
         public void CancelRace()  //DPV
         {
             sendToPortLn("00", "Q"); // turn tree off on start module
-            this.RaceCompletedEvent?.Invoke(this, raceArgs);
+            if (isRaceOn)
+                this.RaceCompletedEvent?.Invoke(this, raceArgs);
             isRaceOn = false;
         }
       
@@ -385,7 +387,7 @@ namespace DP900sqlite_202005
         public void AutoSetComPort()
         {
            this.PelrazoFound = false;
-            serialPort.Close();
+            serialPort?.Close();
             string[] SerialPorts = SerialPort.GetPortNames();
 
 
@@ -427,8 +429,8 @@ namespace DP900sqlite_202005
             }
         }
         /// <summary>
-        /// Each call replaces serialPort with a new 8N1, 38400 baud port. An empty name only shows
-        /// a message and leaves serialPort as it was.
+        /// Each call closes serialPort and replaces it with a new 8N1, 38400 baud port. An empty
+        /// name only shows a message and leaves serialPort as it was.
         /// </summary>
         public void OpenComPort(string portName)
         {
@@ -440,6 +442,7 @@ namespace DP900sqlite_202005
                 return;
             }
 
+            serialPort?.Close();
             serialPort = new System.IO.Ports.SerialPort();
             if (serialPort != null)
             {
@@ -751,8 +754,11 @@ namespace DP900sqlite_202005
         /// </summary>
         private void sendStringToPort(string str)
         {
-            qAddress.Enqueue("raw");
-            qData.Enqueue(str);
+            lock (qAddress)
+            {
+                qAddress.Enqueue("raw");
+                qData.Enqueue(str);
+            }
         }
         /// <summary>
         /// This only queues the command; it is written later by the send timer, behind everything
@@ -760,8 +766,11 @@ namespace DP900sqlite_202005
         /// </summary>
         protected void sendToPortLn(string address, string data)
         {
-            qAddress.Enqueue(address);
-            qData.Enqueue(data);
+            lock (qAddress)
+            {
+                qAddress.Enqueue(address);
+                qData.Enqueue(data);
+            }
         }
         /// <summary>
         /// Sends at most one queued command per tick. After an "s" request the next tick waits 850
@@ -770,6 +779,8 @@ namespace DP900sqlite_202005
         /// </summary>
         private void OnSendComDataTimer(Object sender, System.Timers.ElapsedEventArgs e)
         {
+            // Held through the write, so a second tick can't dequeue the same pair.
+            lock (qAddress)
             if(qAddress.Count > 0)
             {
                 string address = qAddress.Dequeue();

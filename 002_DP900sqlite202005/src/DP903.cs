@@ -273,7 +273,7 @@ namespace DP900sqlite_202005
             // Checked after the start command is queued and polling has started. CancelRace then
             // stops both timers and clears isRaceOn, and the send timer discards the queued
             // packets because the port is closed.
-            if (!serialPort.IsOpen)
+            if (serialPort == null || !serialPort.IsOpen)
             {
                 this.CancelRace();
                 h.MessageOnTop("ERROR: No wireless controller found on " + g.FrmSettings.cmbPorts.Text);
@@ -442,16 +442,16 @@ namespace DP900sqlite_202005
             return "testSensors-todo";
         }
         /// <summary>
-        /// Also used for timeouts and for a missing port. RaceCompletedEvent is raised while
-        /// isRaceOn is still true, with whatever raceArgs holds; before the first Start, that is
-        /// null.
+        /// Also used for timeouts and for a missing port. RaceCompletedEvent is raised only for a
+        /// race that is on, while isRaceOn is still true, with whatever raceArgs holds.
         /// </summary>
         public void CancelRace()
         {
             this.sendToPortLn("s", "Q");  //cancels race - but so does turning lights off
             this.timeoutTimer.Stop();
             this.pollSensorsTimer.Enabled = false;
-            this.RaceCompletedEvent?.Invoke(this, raceArgs);  //this triggers the race to bind to controls
+            if (isRaceOn)
+                this.RaceCompletedEvent?.Invoke(this, raceArgs);  //this triggers the race to bind to controls
             this.isRaceOn = false;
         }
 
@@ -461,7 +461,7 @@ namespace DP900sqlite_202005
         {
             //Port selected at startup event, looks for Xtreme sensors on any port, will stop on first find
             PelrazoFound = false;
-            this.serialPort.Close();
+            this.serialPort?.Close();
             string[] allPorts = SerialPort.GetPortNames();
             if (allPorts.Length == 0)
             {
@@ -501,8 +501,8 @@ namespace DP900sqlite_202005
             }
         }
         /// <summary>
-        /// Opens with 8 data bits, no parity and one stop bit. Each call replaces serialPort with a
-        /// new object. An empty name returns before anything changes.
+        /// Opens with 8 data bits, no parity and one stop bit. Each call closes serialPort and
+        /// replaces it with a new object. An empty name returns before anything changes.
         /// </summary>
         public void OpenComPort(String portName)
         {
@@ -511,6 +511,7 @@ namespace DP900sqlite_202005
                 MessageBox.Show("Port not Selected or no Ports Found");
                 return;
             }
+            serialPort?.Close();
             serialPort = new SerialPort();
             if (serialPort != null)
             {
@@ -663,9 +664,9 @@ namespace DP900sqlite_202005
                     string[] statusPackets = packet.Split(new Char[] { ',' });
                     //changed lblStartMissedPackets and textbox belongs to sensor winform to what we called it in the designer - Xtreme hasn't been reworked for SensorModel
                     int startPackets = h.StrToInt(statusPackets[1]);
-                    g.FrmMain.lblStartMissedPackets.Text = statusPackets[1];
+                    CrossThread.SetTextProperty(g.FrmMain.lblStartMissedPackets, statusPackets[1]);
                     int finishPackets = h.StrToInt(statusPackets[2]);
-                    g.FrmMain.lblFinishMissedPackets.Text = statusPackets[2];
+                    CrossThread.SetTextProperty(g.FrmMain.lblFinishMissedPackets, statusPackets[2]);
                 }
                 catch
                 {
@@ -870,20 +871,29 @@ namespace DP900sqlite_202005
         /// </summary>
         private void sendStringToPort(string str)
         {
-            this.qAddress.Enqueue("raw");
-            this.qData.Enqueue(str);
+            lock (qAddress)
+            {
+                this.qAddress.Enqueue("raw");
+                this.qData.Enqueue(str);
+            }
         }
         /// <summary>
-        /// qAddress and qData are enqueued and dequeued together. They must stay the same length so
-        /// each address meets its own data.
+        /// qAddress and qData are enqueued and dequeued together, under a lock on qAddress, since
+        /// the UI, the poll timers and the port's thread all queue. They must stay the same length
+        /// so each address meets its own data.
         /// </summary>
         protected void sendToPortLn(string address, string data)
         {
-            this.qAddress.Enqueue(address);
-            this.qData.Enqueue(data);
+            lock (qAddress)
+            {
+                this.qAddress.Enqueue(address);
+                this.qData.Enqueue(data);
+            }
         }
         void OnSendComDataTimer(Object sender, ElapsedEventArgs e)
         {
+            // Held through the write, so a second tick can't dequeue the same pair.
+            lock (qAddress)
             if (qAddress.Count > 0)
             {
                 // Both are dequeued before the port checks, so packets queued while the port is

@@ -9,12 +9,11 @@ using DP900Library;
 namespace DP900sqlite_202005
 {
     /// <summary>
-    /// Derives from DP902 but keeps its own serialPort and sendToPortLn, and calls in this class
-    /// use those.
+    /// Derives from DP902 but keeps its own sendToPortLn, which calls in this class use. It
+    /// writes to the port that DP902's OpenComPort opened.
     /// </summary>
     class DPspeed : DP902, IHardware
     {
-        private SerialPort serialPort;
         private structSyncResult SyncResult;
 
         public DPspeed()

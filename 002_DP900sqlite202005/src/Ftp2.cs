@@ -42,11 +42,15 @@ namespace DP900sqlite_202005
                     byte[] buffer = new byte[fs.Length];
                     fs.Read(buffer, 0, buffer.Length);
                     fs.Close();
-                    Stream requestStream = request.GetRequestStream();
-                    requestStream.Write(buffer, 0, buffer.Length);
-                    requestStream.Flush();
-                    requestStream.Close();
-                    FtpWebResponse response = (FtpWebResponse)request.GetResponse();
+                    using (Stream requestStream = request.GetRequestStream())
+                    {
+                        requestStream.Write(buffer, 0, buffer.Length);
+                        requestStream.Flush();
+                        requestStream.Close();
+                    }
+                    using (FtpWebResponse response = (FtpWebResponse)request.GetResponse())
+                    {
+                    }
                 }
             }
             catch (Exception)

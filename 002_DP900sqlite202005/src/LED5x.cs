@@ -56,9 +56,8 @@ namespace DP900sqlite_202005
             pageTimer.Elapsed += new ElapsedEventHandler(OnPageTimerEvent);
 
             cyclesMax = h.StrToInt(g.FrmSettings.txtSign5xTotalTime.Text);
-            // The cast truncates the seconds before scaling: 2.5 gives 2000 ms and anything under
-            // 1 gives 0, so the cycle time must be at least 1.
-            pageTimer.Interval = (int)h.StrToDecimal(g.FrmSettings.txtSign5xCyleTime.Text, 3) * 1000;
+            // Seconds to whole milliseconds: 2.5 gives 2500 ms.
+            pageTimer.Interval = (int)(h.StrToDecimal(g.FrmSettings.txtSign5xCyleTime.Text, 3) * 1000);
             pageTimer.Enabled = true;
 
             resetPages();
@@ -152,9 +151,9 @@ namespace DP900sqlite_202005
 
             //Time Out of the sign timer
             timeOutTimer.Enabled = false;
-            // This truncates like the page interval, so the result is 0 or a whole number of
-            // seconds, and the clamp below only ever replaces 0 with 1000 ms.
-            timeOutTimer.Interval = (int)h.StrToDecimal(g.FrmSettings.txtSign5xTotalTime.Text, 3) * 1000;
+            // Seconds to milliseconds like the page interval; under 500 ms the clamp below gives
+            // 1000 ms.
+            timeOutTimer.Interval = (int)(h.StrToDecimal(g.FrmSettings.txtSign5xTotalTime.Text, 3) * 1000);
             if (timeOutTimer.Interval < 500) { timeOutTimer.Interval = 1000; }
             cyclesMax = h.StrToInt(g.FrmSettings.txtSign5xTotalTime.Text);
             // Zero or unparsable text still gives one pass, so the stop in updateSign is reached.
@@ -179,8 +178,8 @@ namespace DP900sqlite_202005
             }
             if (g.FrmSettings.chkDemo.Checked)
             {
-                FrmLeftSignTest.txtSign.Text = blank.PadLeft(5);
-                FrmRightSignTest.txtSign.Text = blank.PadLeft(5);
+                CrossThread.SetTextProperty(FrmLeftSignTest.txtSign, blank.PadLeft(5));
+                CrossThread.SetTextProperty(FrmRightSignTest.txtSign, blank.PadLeft(5));
             }
         }
 
@@ -200,8 +199,8 @@ namespace DP900sqlite_202005
             // hardware.
             if (g.FrmSettings.chkDemo.Checked)
             {
-                if (id == "01") {FrmLeftSignTest.txtSign.Text = data.PadLeft(5);}
-                if (id == "02") {FrmRightSignTest.txtSign.Text = data.PadLeft(5);}
+                if (id == "01") {CrossThread.SetTextProperty(FrmLeftSignTest.txtSign, data.PadLeft(5));}
+                if (id == "02") {CrossThread.SetTextProperty(FrmRightSignTest.txtSign, data.PadLeft(5));}
             }
         }
 

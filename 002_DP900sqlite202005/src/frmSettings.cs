@@ -273,8 +273,10 @@ namespace DP900sqlite_202005
 
         private void frmSettings_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // Cancelling the close keeps this instance alive: closeForm hides it, and the form is
-            // reused on the next open.
+            // Cancelling the user's close keeps this instance alive: closeForm hides it, and the
+            // form is reused on the next open. A restart or the application's exit closes it.
+            if (e.CloseReason != CloseReason.UserClosing)
+                return;
             closeForm();
             e.Cancel = true;
         }

@@ -32,9 +32,8 @@ namespace DP900sqlite_202005
 
             g.Hardware.RaceCompletedEvent -= OnRaceCompleted;
             g.Hardware.RaceCompletedEvent += OnRaceCompleted;
-            // The number format is fixed once, here. "3" gives "0.000"; any other text, including
-            // an empty box, gives four places. Rounding in updateLiveRaceData reads the setting
-            // again on every race.
+            // "3" gives "0.000"; any other text, including an empty box, gives four places.
+            // updateLiveRaceData sets the format again on every race, from the places it rounds to.
             if (g.FrmSettings.cmbDecimalPlaces.Text == "3")
                 strFormat3or4 = "0.000";
             else strFormat3or4 = "0.0000";
@@ -89,6 +88,7 @@ namespace DP900sqlite_202005
             CarModel c1 = DataAccess.GetCarById(e.runL.CarId);
             CarModel c2 = DataAccess.GetCarById(e.runR.CarId);
             int dec = h.StrToInt(g.FrmSettings.cmbDecimalPlaces.Text);
+            strFormat3or4 = dec == 3 ? "0.000" : "0.0000";
             // Rounding writes back into e.runL and e.runR, so after this call the run objects hold
             // the rounded RT and ET.
             e.runL.RT = h.RoundDown(e.runL.RT, dec);
@@ -97,15 +97,16 @@ namespace DP900sqlite_202005
             e.runR.ET = h.RoundDown(e.runR.ET, dec);
             
             // Padding comes before encoding, so a name containing a character such as & still
-            // fills its column once the browser decodes the entity.
-            str += WebUtility.HtmlEncode(r1.Name.PadRight(padleft));
+            // fills its column once the browser decodes the entity. A racer or car that is no
+            // longer stored leaves its column blank.
+            str += WebUtility.HtmlEncode((r1?.Name ?? "").PadRight(padleft));
             str += "RACER".PadCenter(padcenter);
-            str += WebUtility.HtmlEncode(r2.Name.PadRight(padright));
+            str += WebUtility.HtmlEncode((r2?.Name ?? "").PadRight(padright));
             str += "<br>";
 
-            str += WebUtility.HtmlEncode(c1.Name.PadRight(padleft));
+            str += WebUtility.HtmlEncode((c1?.Name ?? "").PadRight(padleft));
             str += "CAR".PadCenter(padcenter);
-            str += WebUtility.HtmlEncode(c2.Name.PadRight(padright));
+            str += WebUtility.HtmlEncode((c2?.Name ?? "").PadRight(padright));
             str += "<br>";
 
             str += e.runL.RT.ToString(strFormat3or4).PadRight(padleft);
