@@ -16,8 +16,6 @@ namespace DP900sqlite_202005
     /// </summary>
     class web
     {
-        string strFormat3or4;
-       
         /// <summary>
         /// The refresh meta tag makes a viewing browser reload every 3 seconds, so the uploaded
         /// pages appear live. The pre element keeps the space padding of the columns aligned, and
@@ -32,11 +30,6 @@ namespace DP900sqlite_202005
 
             g.Hardware.RaceCompletedEvent -= OnRaceCompleted;
             g.Hardware.RaceCompletedEvent += OnRaceCompleted;
-            // "3" gives "0.000"; any other text, including an empty box, gives four places.
-            // updateLiveRaceData sets the format again on every race, from the places it rounds to.
-            if (g.FrmSettings.cmbDecimalPlaces.Text == "3")
-                strFormat3or4 = "0.000";
-            else strFormat3or4 = "0.0000";
         }
 
         /// <summary>
@@ -88,7 +81,9 @@ namespace DP900sqlite_202005
             CarModel c1 = DataAccess.GetCarById(e.runL.CarId);
             CarModel c2 = DataAccess.GetCarById(e.runR.CarId);
             int dec = h.StrToInt(g.FrmSettings.cmbDecimalPlaces.Text);
-            strFormat3or4 = dec == 3 ? "0.000" : "0.0000";
+            // Printed to the places it rounds to: 3 gives "0.000"; any other value, including an
+            // empty box, gives four places.
+            string strFormat3or4 = dec == 3 ? "0.000" : "0.0000";
             // Rounding writes back into e.runL and e.runR, so after this call the run objects hold
             // the rounded RT and ET.
             e.runL.RT = h.RoundDown(e.runL.RT, dec);
