@@ -79,6 +79,18 @@ namespace DP900Tests
             Assert.Equal(new[] { "left lane ET", "right lane ET", runL.Position == 1 ? "left lane won" : "right lane won" },
                 new[] { lines[0], lines[2], lines[4] });
             Assert.Equal(RunModel.RoundDown(runL.ET, h.StrToInt(g.FrmSettings.cmbDecimalPlaces.Text)), decimal.Parse(lines[1], CultureInfo.InvariantCulture));
+            // Only the user's close is turned into a hide; the application's exit goes on.
+            Assert.False(cancelsExit(g.FrmSound));
+        }
+
+        /// <summary>
+        /// Whether the form's FormClosing handler cancels the application's exit.
+        /// </summary>
+        static bool cancelsExit(Form form)
+        {
+            FormClosingEventArgs exit = new FormClosingEventArgs(CloseReason.ApplicationExitCall, false);
+            typeof(Form).GetMethod("OnFormClosing", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { exit });
+            return exit.Cancel;
         }
 
         [Fact]
@@ -127,9 +139,7 @@ namespace DP900Tests
                 Assert.Equal(new[] { track, "4" }, new[] { g.FrmSettings.txtTrackName.Text, g.FrmSettings.cmbDecimalPlaces.Text });
 
                 // Only the user's close is turned into a hide; the application's exit goes on.
-                FormClosingEventArgs exit = new FormClosingEventArgs(CloseReason.ApplicationExitCall, false);
-                typeof(Form).GetMethod("OnFormClosing", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(g.FrmSettings, new object[] { exit });
-                Assert.False(exit.Cancel);
+                Assert.False(cancelsExit(g.FrmSettings));
                 g.FrmSettings.Hide();
             }
             finally

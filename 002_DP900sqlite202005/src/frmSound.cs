@@ -17,8 +17,11 @@ namespace DP900sqlite_202005
 
         private void frmSound_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // Hidden rather than closed, so the same instance is read and shown again.
+            // Hidden rather than closed, so the same instance is read and shown again. A restart or
+            // the application's exit closes it.
             SettingsManager.SaveAllSettings(Application.ProductName, this);
+            if (e.CloseReason != CloseReason.UserClosing)
+                return;
             e.Cancel = true;
             Hide();
         }
