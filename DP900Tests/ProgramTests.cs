@@ -27,14 +27,14 @@ namespace DP900Tests
         public void DemoRaceFromStartLogsBothRunsWithOneWinnerAndWritesTheLivePage()
         {
             string left = "Left" + Guid.NewGuid().ToString("N");
-            g.FrmMain.txtLeftRacer.Text = left;
-            g.FrmMain.txtLeftCar.Text = "Nova";
-            g.FrmMain.txtLeftDialin.Text = "7.25";
-            g.FrmMain.txtRightRacer.Text = "Right" + Guid.NewGuid().ToString("N");
-            g.FrmMain.txtRightCar.Text = "Vega";
-            g.FrmMain.txtRightDialin.Text = "7.5";
+            Globals.FrmMain.txtLeftRacer.Text = left;
+            Globals.FrmMain.txtLeftCar.Text = "Nova";
+            Globals.FrmMain.txtLeftDialin.Text = "7.25";
+            Globals.FrmMain.txtRightRacer.Text = "Right" + Guid.NewGuid().ToString("N");
+            Globals.FrmMain.txtRightCar.Text = "Vega";
+            Globals.FrmMain.txtRightDialin.Text = "7.5";
 
-            g.FrmMain.RemoteStartButton();
+            Globals.FrmMain.RemoteStartButton();
 
             List<RunModel> runs = DataAccess.GetLastRaces(2);
             RacerModel racer = DataAccess.GetRacerByName(left);
@@ -58,18 +58,18 @@ namespace DP900Tests
             Environment.SetEnvironmentVariable("PATH", folder + ":" + path);
             try
             {
-                g.FrmSound.chkET.Checked = true;
-                g.FrmSound.chkWinner.Checked = true;
-                g.FrmMain.txtLeftRacer.Text = "Speaker" + Guid.NewGuid().ToString("N");
-                g.FrmMain.txtRightRacer.Text = "Speaker" + Guid.NewGuid().ToString("N");
-                g.FrmMain.RemoteStartButton();
+                Globals.FrmSound.chkET.Checked = true;
+                Globals.FrmSound.chkWinner.Checked = true;
+                Globals.FrmMain.txtLeftRacer.Text = "Speaker" + Guid.NewGuid().ToString("N");
+                Globals.FrmMain.txtRightRacer.Text = "Speaker" + Guid.NewGuid().ToString("N");
+                Globals.FrmMain.RemoteStartButton();
                 for (int i = 0; i < 100 && (!File.Exists(spoken) || File.ReadAllLines(spoken).Length < 5); i++)
                     System.Threading.Thread.Sleep(100);
             }
             finally
             {
-                g.FrmSound.chkET.Checked = false;
-                g.FrmSound.chkWinner.Checked = false;
+                Globals.FrmSound.chkET.Checked = false;
+                Globals.FrmSound.chkWinner.Checked = false;
                 Environment.SetEnvironmentVariable("PATH", path);
             }
 
@@ -78,9 +78,9 @@ namespace DP900Tests
             RunModel runL = runs.Single(r => r.LaneNum == 1);
             Assert.Equal(new[] { "left lane ET", "right lane ET", runL.Position == 1 ? "left lane won" : "right lane won" },
                 new[] { lines[0], lines[2], lines[4] });
-            Assert.Equal(RunModel.RoundDown(runL.ET, h.StrToInt(g.FrmSettings.cmbDecimalPlaces.Text)), decimal.Parse(lines[1], CultureInfo.InvariantCulture));
+            Assert.Equal(RunModel.RoundDown(runL.ET, Helpers.StrToInt(Globals.FrmSettings.cmbDecimalPlaces.Text)), decimal.Parse(lines[1], CultureInfo.InvariantCulture));
             // Only the user's close is turned into a hide; the application's exit goes on.
-            Assert.False(cancelsExit(g.FrmSound));
+            Assert.False(cancelsExit(Globals.FrmSound));
         }
 
         /// <summary>
@@ -96,56 +96,56 @@ namespace DP900Tests
         [Fact]
         public void HardwareIsChosenFromTheSettings()
         {
-            frmSettings saved = g.FrmSettings;
+            frmSettings saved = Globals.FrmSettings;
             try
             {
-                g.FrmSettings = new frmSettings();
+                Globals.FrmSettings = new frmSettings();
                 Assert.IsType<Demo>(Program.CreateHardware());
-                g.FrmSettings.chkDemo.Checked = false;
-                g.FrmSettings.cmbSystemType.Text = "DP903_Wireless";
+                Globals.FrmSettings.chkDemo.Checked = false;
+                Globals.FrmSettings.cmbSystemType.Text = "DP903_Wireless";
                 Assert.IsType<DP903>(Program.CreateHardware());
-                g.FrmSettings.cmbSystemType.Text = "DP900_Wireless";
+                Globals.FrmSettings.cmbSystemType.Text = "DP900_Wireless";
                 Assert.IsType<DP900sqlite_202005.Code.DP902b>(Program.CreateHardware());
 
                 // DPspeed sends through the port that DP902's OpenComPort keeps.
-                g.FrmSettings.cmbSystemType.Text = "DPspeed_finish_Wireless";
+                Globals.FrmSettings.cmbSystemType.Text = "DPspeed_finish_Wireless";
                 IHardware speed = Program.CreateHardware();
                 typeof(DP902).GetField("serialPort", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(speed, new SerialPort("COM9"));
                 Assert.NotEqual("Serial Port Not Open", speed.GetVersion());
             }
             finally
             {
-                g.FrmSettings = saved;
+                Globals.FrmSettings = saved;
             }
         }
 
         [Fact]
         public void SettingsSavedOnCloseAreValidAndComeBackInANewWindow()
         {
-            frmSettings saved = g.FrmSettings;
+            frmSettings saved = Globals.FrmSettings;
             try
             {
                 string track = "Track" + Guid.NewGuid().ToString("N");
-                g.FrmSettings = new frmSettings();
-                g.FrmSettings.Show();
-                g.FrmSettings.txtTrackName.Text = track;
-                g.FrmSettings.cmbDecimalPlaces.Text = "7";
-                g.FrmSettings.txtSpeedTrap.Text = "66";
-                g.FrmSettings.Close();
-                Assert.Equal(66M, g.Controller.SpeedTrapInInches);
+                Globals.FrmSettings = new frmSettings();
+                Globals.FrmSettings.Show();
+                Globals.FrmSettings.txtTrackName.Text = track;
+                Globals.FrmSettings.cmbDecimalPlaces.Text = "7";
+                Globals.FrmSettings.txtSpeedTrap.Text = "66";
+                Globals.FrmSettings.Close();
+                Assert.Equal(66M, Globals.Controller.SpeedTrapInInches);
 
-                g.FrmSettings = new frmSettings();
-                g.FrmSettings.Show();
-                Assert.Equal(new[] { track, "4" }, new[] { g.FrmSettings.txtTrackName.Text, g.FrmSettings.cmbDecimalPlaces.Text });
+                Globals.FrmSettings = new frmSettings();
+                Globals.FrmSettings.Show();
+                Assert.Equal(new[] { track, "4" }, new[] { Globals.FrmSettings.txtTrackName.Text, Globals.FrmSettings.cmbDecimalPlaces.Text });
 
                 // Only the user's close is turned into a hide; the application's exit goes on.
-                Assert.False(cancelsExit(g.FrmSettings));
-                g.FrmSettings.Hide();
+                Assert.False(cancelsExit(Globals.FrmSettings));
+                Globals.FrmSettings.Hide();
             }
             finally
             {
-                g.FrmSettings = saved;
-                g.Controller.SpeedTrapInInches = saved.txtSpeedTrap.Text.StrToDecimal(3);
+                Globals.FrmSettings = saved;
+                Globals.Controller.SpeedTrapInInches = saved.txtSpeedTrap.Text.StrToDecimal(3);
             }
         }
 
@@ -228,10 +228,10 @@ namespace DP900Tests
         /// </summary>
         static web newWeb()
         {
-            IHardware hardware = g.Hardware;
-            g.Hardware = new Demo();
+            IHardware hardware = Globals.Hardware;
+            Globals.Hardware = new Demo();
             web page = new web();
-            g.Hardware = hardware;
+            Globals.Hardware = hardware;
             return page;
         }
 
@@ -242,7 +242,7 @@ namespace DP900Tests
             Assert.False(completesOnCancel(dp903));
             RaceCompletedEventArgs completed = race(dp903, "@ps1S4523,-120,12000,12100,", "@pf2F100000,-999999,105000,110000");
 
-            Assert.Equal(new[] { 0.4523M, 10.0477M, 10M, g.Controller.CalculateSpeed(10M, 10.5M) },
+            Assert.Equal(new[] { 0.4523M, 10.0477M, 10M, Globals.Controller.CalculateSpeed(10M, 10.5M) },
                 new[] { completed.runL.RT, completed.runL.ET, completed.runL.ITspeed, completed.runL.Speed });
             Assert.Equal(new[] { -0.012M, 11.012M, RunModel.notValid }, new[] { completed.runR.RT, completed.runR.ET, completed.runR.Speed });
             // The right lane red-lit.
@@ -346,8 +346,8 @@ namespace DP900Tests
                 runR = new RunModel { CarId = ProgramFixture.NewCar("Right").id }
             });
             hardware.isRaceOn = true;
-            IHardware saved = g.Hardware;
-            g.Hardware = hardware;
+            IHardware saved = Globals.Hardware;
+            Globals.Hardware = hardware;
             try
             {
                 foreach (string packet in packets)
@@ -355,7 +355,7 @@ namespace DP900Tests
             }
             finally
             {
-                g.Hardware = saved;
+                Globals.Hardware = saved;
             }
             return completed;
         }

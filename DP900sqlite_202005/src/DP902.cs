@@ -134,22 +134,22 @@ namespace DP900sqlite_202005
         public void SendAllConfigSettingsToHardware()
         {
             SetTreeSignal(1);
-            if (g.FrmSettings.optPlaceCarInStageBeam.Checked == true)
+            if (Globals.FrmSettings.optPlaceCarInStageBeam.Checked == true)
                 this.SetRealStage();
             else
                 this.SetFakeStage();
-            if (g.FrmSettings.chkInvertSensorSignal.Checked == true)
+            if (Globals.FrmSettings.chkInvertSensorSignal.Checked == true)
                 this.sendToPortLn("00", "Y");
             else
                 this.sendToPortLn("00", "X");
 
             // The text is scaled by 10000 and truncated: "0.4" is sent as "B4000".
-            int iProTreeTime = (int)(h.StrToDecimal(g.FrmSettings.txtProTreeOnTime.Text, 3) * 10000);  //ms to 100us
+            int iProTreeTime = (int)(Helpers.StrToDecimal(Globals.FrmSettings.txtProTreeOnTime.Text, 3) * 10000);  //ms to 100us
             this.SetProTreeTime(iProTreeTime);
-            int iFullTreeTime = (int)(h.StrToDecimal(g.FrmSettings.txtFullTreeOnTimeSeconds.Text, 3) * 10000); //ms to 100us;
+            int iFullTreeTime = (int)(Helpers.StrToDecimal(Globals.FrmSettings.txtFullTreeOnTimeSeconds.Text, 3) * 10000); //ms to 100us;
             this.SetFullTreeTime(iFullTreeTime);
 
-            int iSensorFilter = h.StrToInt(g.FrmSettings.cmbSensorFilter.Text);//ticks
+            int iSensorFilter = Helpers.StrToInt(Globals.FrmSettings.cmbSensorFilter.Text);//ticks
             this.SetSensorFilter(iSensorFilter);
             sendToPortLn("00", "I");
             TurnTreeOff();
@@ -173,8 +173,8 @@ namespace DP900sqlite_202005
         /// </summary>
         public void SendDialin(string strDialin1 = "0",string strDialin2 = "0")
         {
-            int a = (int)(h.StrToDecimal(strDialin1, 3) * 10000);  //100us
-            int b = (int)(h.StrToDecimal(strDialin2, 3) * 10000);
+            int a = (int)(Helpers.StrToDecimal(strDialin1, 3) * 10000);  //100us
+            int b = (int)(Helpers.StrToDecimal(strDialin2, 3) * 10000);
             int diff = Math.Abs(a - b);
             if (a < b)
             {
@@ -218,7 +218,7 @@ namespace DP900sqlite_202005
                 // Unlike SendDialin, the difference here keeps its sign. Tree type indexes 3, 4
                 // and 5 get "P", and all others "N".
                 string dialinDiff = getDialinDiffAsStringIn100us(runL.Dialin, runR.Dialin);
-                if(g.FrmMain.cmbTreeType.SelectedIndex == 4 || g.FrmMain.cmbTreeType.SelectedIndex == 3 || g.FrmMain.cmbTreeType.SelectedIndex == 5)
+                if(Globals.FrmMain.cmbTreeType.SelectedIndex == 4 || Globals.FrmMain.cmbTreeType.SelectedIndex == 3 || Globals.FrmMain.cmbTreeType.SelectedIndex == 5)
                     msg = "P" + dialinDiff;    //p==ProTreeDiff+Dialin+ start sensor conditioning
                 else
                     msg = "N" + dialinDiff;
@@ -273,7 +273,7 @@ namespace DP900sqlite_202005
             if(serialPort == null)
                 return "Serial Port Not Open";
             this.sendToPortLn("02", "V"); // version - Must use master module address
-            h.wait(170);//blocking
+            Helpers.wait(170);//blocking
             return this.Version;
 
 
@@ -343,27 +343,27 @@ namespace DP900sqlite_202005
         }
         public void SetTreeSignal(int value)
         {
-            if(g.FrmSettings.chkInvertTreeSignal.Checked == true)
+            if(Globals.FrmSettings.chkInvertTreeSignal.Checked == true)
                 sendToPortLn("02", "U0");
             else
                 sendToPortLn("02", "U1");
         }
         /// <summary>
         /// "g" goes first and the stage/IT requests follow after 300 ms. Replies are stored in
-        /// g.mySensorModel by decodePacket; the return value is fixed text.
+        /// Globals.mySensorModel by decodePacket; the return value is fixed text.
         /// </summary>
         public string TestSensors()
         {
             // turn off start mode
             this.sendToPortLn("00", "g"); // manual tree on so sensor test can take over module4
-            h.wait(300);//give time for time module to take start control away from intentional middle man
+            Helpers.wait(300);//give time for time module to take start control away from intentional middle man
             //test Stage sensors
             this.sendToPortLn("02", "T"); // get stage sensors
             //test The others
             this.sendToPortLn("03", "T"); // get IT2
 
 
-            h.wait(1200);  //blocking
+            Helpers.wait(1200);  //blocking
             return "testSensors-todo";
            
         }
@@ -571,7 +571,7 @@ namespace DP900sqlite_202005
             }
             if (packet.Substring(8, 1) == "z")       //remote start button is pushed
             {
-                g.FrmMain.RemoteStartButton();
+                Globals.FrmMain.RemoteStartButton();
             }
             if(packet.Substring(8, 1) == "w")  //masterTime Check
             {
@@ -580,19 +580,19 @@ namespace DP900sqlite_202005
                 // these values.
                 if(packet.Substring(3,2) == "02")
                 {
-                    this.SyncResult.MasterTimeHold02 = h.StrToLong(hold);
+                    this.SyncResult.MasterTimeHold02 = Helpers.StrToLong(hold);
                 }
                 if (packet.Substring(3, 2) == "03")
                 {
-                    this.SyncResult.MasterTimeHold03 = h.StrToLong(hold);
+                    this.SyncResult.MasterTimeHold03 = Helpers.StrToLong(hold);
                 }
             }
             if (packet.Substring(8, 1) == "x")       //left&right green timestamps
             {
                // The payload must be "left,right"; without a comma, greens[1] throws.
                string[] greens = packet.Substring(9).Split(',');
-                MasterTimeOnLeftGreen = h.StrToLong(greens[0]);
-                MasterTimeOnRightGreen = h.StrToLong(greens[1]);
+                MasterTimeOnLeftGreen = Helpers.StrToLong(greens[0]);
+                MasterTimeOnRightGreen = Helpers.StrToLong(greens[1]);
             }
 
             if (packet.Substring(8, 1) == "T") // "T" sensor test packet
@@ -604,43 +604,43 @@ namespace DP900sqlite_202005
                 if (packet.Substring(9, 1) == "S")
                 {
                    
-                    g.mySensorModel.LeftStage = h.StrToInt(sensorData[0]);
-                    g.mySensorModel.RightStage = h.StrToInt(sensorData[1]);
+                    Globals.mySensorModel.LeftStage = Helpers.StrToInt(sensorData[0]);
+                    Globals.mySensorModel.RightStage = Helpers.StrToInt(sensorData[1]);
                 }
                 if (packet.Substring(9, 1) == "X")
                 {
-                    g.mySensorModel.LeftIt1 = h.StrToInt(sensorData[0]);
-                    g.mySensorModel.RightIt1 = h.StrToInt(sensorData[1]);
+                    Globals.mySensorModel.LeftIt1 = Helpers.StrToInt(sensorData[0]);
+                    Globals.mySensorModel.RightIt1 = Helpers.StrToInt(sensorData[1]);
                 }
                 if (packet.Substring(9, 1) == "M")
                 {
-                    g.mySensorModel.LeftSpeed = h.StrToInt(sensorData[0]);
-                    g.mySensorModel.RightSpeed = h.StrToInt(sensorData[1]);
+                    Globals.mySensorModel.LeftSpeed = Helpers.StrToInt(sensorData[0]);
+                    Globals.mySensorModel.RightSpeed = Helpers.StrToInt(sensorData[1]);
                 }
                 if (packet.Substring(9, 1) == "F")
                 {
-                    g.mySensorModel.LeftFinish = h.StrToInt(sensorData[0]);
-                    g.mySensorModel.RightFinish = h.StrToInt(sensorData[1]);
+                    Globals.mySensorModel.LeftFinish = Helpers.StrToInt(sensorData[0]);
+                    Globals.mySensorModel.RightFinish = Helpers.StrToInt(sensorData[1]);
                 }
             }
             
             if (packet.Substring(8, 1) == "S")
             {
                 // A packet ending "S13=98765" gives sensor 13 (left TT) at 9.8765 s.
-                decimal t = (decimal)h.StrToInt(packet.Split('=')[1]) / 10000; 
-                int i = h.StrToInt(h.GetStringBetweenCharacters(packet, 'S', '='));
+                decimal t = (decimal)Helpers.StrToInt(packet.Split('=')[1]) / 10000; 
+                int i = Helpers.StrToInt(Helpers.GetStringBetweenCharacters(packet, 'S', '='));
                 this.saveSensorTimesToRaceModel(i, t);  //TT, IT, RT  run number from comm string
                 // Each lane's ET is updated as soon as that lane has a TT, so RaceDataEvent can
                 // show one finished lane while the other is still running.
                 if (raceArgs.runL.TT != 0)
                 {
                     raceArgs.runL.ET = raceArgs.runL.TT - raceArgs.runL.RT;
-                    raceArgs.runL.Speed = g.Controller.CalculateSpeed(raceArgs.runL.ITspeed, raceArgs.runL.TT);
+                    raceArgs.runL.Speed = Globals.Controller.CalculateSpeed(raceArgs.runL.ITspeed, raceArgs.runL.TT);
                 } 
                 if (raceArgs.runR.TT != 0)
                 {
                     raceArgs.runR.ET = raceArgs.runR.TT - raceArgs.runR.RT;
-                    raceArgs.runR.Speed = g.Controller.CalculateSpeed(raceArgs.runR.ITspeed, raceArgs.runR.TT);
+                    raceArgs.runR.Speed = Globals.Controller.CalculateSpeed(raceArgs.runR.ITspeed, raceArgs.runR.TT);
                 }
                 this.RaceDataEvent?.Invoke(this, this.raceArgs);
                 // Completion needs both TTs. The isRaceOn test stops a repeated TT packet from
@@ -648,23 +648,23 @@ namespace DP900sqlite_202005
                 if (this.isRaceOver() && isRaceOn == true) // race complete
                 {
                     comString = "";//clear string...better stablilty
-                    raceArgs.runL.Speed = g.Controller.CalculateSpeed(raceArgs.runL.ITspeed, raceArgs.runL.TT);
-                    raceArgs.runR.Speed = g.Controller.CalculateSpeed(raceArgs.runR.ITspeed, raceArgs.runR.TT);
+                    raceArgs.runL.Speed = Globals.Controller.CalculateSpeed(raceArgs.runL.ITspeed, raceArgs.runL.TT);
+                    raceArgs.runR.Speed = Globals.Controller.CalculateSpeed(raceArgs.runR.ITspeed, raceArgs.runR.TT);
                    
                     // Let the software determine winner.Modes will vary
                      raceArgs.runR.Time = DateTime.Now;
                      raceArgs.runL.Time = raceArgs.runR.Time;   
                     //subtract RT from times to get ET
                     subtractRTfromTimes(raceArgs);
-                    g.Controller.ComputeRaceWinner(raceArgs.runL, raceArgs.runR);
+                    Globals.Controller.ComputeRaceWinner(raceArgs.runL, raceArgs.runR);
                     // Any result other than left Position 1 flashes lane "2".
                     if (raceArgs.runL.Position == 1)
                     {
-                        g.Hardware.FlashGreenLight("1");
+                        Globals.Hardware.FlashGreenLight("1");
                     }
                     else
                     {
-                        g.Hardware.FlashGreenLight("2");
+                        Globals.Hardware.FlashGreenLight("2");
                     }
                     
 
@@ -844,7 +844,7 @@ namespace DP900sqlite_202005
             {
                
                 const int consecutiveSendDelay3 = 100;
-                h.wait(consecutiveSendDelay3);//give the serial port enough time to respond. Tuned for Intel i7
+                Helpers.wait(consecutiveSendDelay3);//give the serial port enough time to respond. Tuned for Intel i7
                 cnt = cnt + consecutiveSendDelay3;
 
                 // The loop exits after 11 waits (cnt 1100), about 1.1 s.
@@ -877,7 +877,7 @@ namespace DP900sqlite_202005
 
             // This is a fixed 9.5 s block whether or not the replies arrive sooner.
             const int delay = 9500;
-            h.wait(delay);//give the serial port enough time to respond. Tuned for Intel i7
+            Helpers.wait(delay);//give the serial port enough time to respond. Tuned for Intel i7
             this.SyncResult.SyncDiff = SyncResult.MasterTimeHold02 - SyncResult.MasterTimeHold03;
             if (this.SyncResult.MasterTimeHold02 == -1)
                 this.SyncResult.StartModuleResponded = false;

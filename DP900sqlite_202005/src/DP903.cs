@@ -141,10 +141,10 @@ namespace DP900sqlite_202005
             // Disabled first because a System.Timers.Timer repeats by default. Without this, the
             // cancel and the message would come back every timeout interval.
             timeoutTimer.Enabled = false;
-            g.Hardware.TurnTreeOff();
-            g.Hardware.CancelRace();
-            h.MessageOnTop("Race Timed Out"+
-               "\r\nYou can change timeout time in Settings", g.FrmMain, 16, 6);
+            Globals.Hardware.TurnTreeOff();
+            Globals.Hardware.CancelRace();
+            Helpers.MessageOnTop("Race Timed Out"+
+               "\r\nYou can change timeout time in Settings", Globals.FrmMain, 16, 6);
         }
         protected void OnPollStageSensorsTimerEvent(Object sender, ElapsedEventArgs e)
         {
@@ -157,13 +157,13 @@ namespace DP900sqlite_202005
                 // starts over.
                 if (CounterForOnPollStageSensors++ > 8)  //every 1000 ms
                 {
-                    g.mySensorModel.FinishBoxSentTime = DateTime.Now;
+                    Globals.mySensorModel.FinishBoxSentTime = DateTime.Now;
                     CounterForOnPollStageSensors = 0;
                     this.sendToPortLn("f", "T");  //poll finish box for sensor stats
                 }
                 else
                 {
-                    g.mySensorModel.StartBoxSentTime = DateTime.Now;
+                    Globals.mySensorModel.StartBoxSentTime = DateTime.Now;
                     this.sendToPortLn("s", "M");  //poll start box for sensors stats
                 }
                 SensorStatusEvent?.Invoke();
@@ -176,7 +176,7 @@ namespace DP900sqlite_202005
         public void SendAllConfigSettingsToHardware()
         {
             SetTreeSignal(1);
-            if (g.FrmSettings.optPlaceCarInStageBeam.Checked)
+            if (Globals.FrmSettings.optPlaceCarInStageBeam.Checked)
             {
                 SetRealStage();
             }
@@ -186,7 +186,7 @@ namespace DP900sqlite_202005
             }
 
             sendToPortLn("s", "V");  //get version
-            if (g.FrmSettings.chkInvertSensorSignal.Checked)
+            if (Globals.FrmSettings.chkInvertSensorSignal.Checked)
             {
                 sendToPortLn("a", "Y");   //set this to inverted
             }
@@ -196,12 +196,12 @@ namespace DP900sqlite_202005
             }
             // Seconds become 100 µs ticks: 0.400 becomes 4000 and 0.500 becomes 5000. The cast
             // drops any fraction of a tick.
-            int ticks = (int)(h.StrToDecimal(g.FrmSettings.txtProTreeOnTime.Text,3) * 10000);
+            int ticks = (int)(Helpers.StrToDecimal(Globals.FrmSettings.txtProTreeOnTime.Text,3) * 10000);
             SetProTreeTime(ticks);
-            int fullTreeTicks = (int)(h.StrToDecimal(g.FrmSettings.txtFullTreeOnTimeSeconds.Text,3) * 10000);
+            int fullTreeTicks = (int)(Helpers.StrToDecimal(Globals.FrmSettings.txtFullTreeOnTimeSeconds.Text,3) * 10000);
             SetFullTreeTime(fullTreeTicks);
 
-            int sensorTicks = h.StrToInt(g.FrmSettings.cmbSensorFilter.Text);
+            int sensorTicks = Helpers.StrToInt(Globals.FrmSettings.cmbSensorFilter.Text);
             SetSensorFilter(sensorTicks);
             this.sendToPortLn("a", "p");  //Clear the send buffer
             this.sendToPortLn("a", "I"); //Clear global data on sensor
@@ -234,7 +234,7 @@ namespace DP900sqlite_202005
             raceArgs.runL = runL;  //these are only for getting the dialin - we'll put the data back in here later
             raceArgs.runR = runR;
             //counter stuff  
-            timeoutTimer.Interval = h.StrToInt(g.FrmSettings.cmbTimeOut.Text) * 1000; //seconds into mS;
+            timeoutTimer.Interval = Helpers.StrToInt(Globals.FrmSettings.cmbTimeOut.Text) * 1000; //seconds into mS;
             timeoutTimer.Enabled = true;
             //race variables
             this.packetType = 'N';  //M is missing packet, N is new
@@ -249,11 +249,11 @@ namespace DP900sqlite_202005
                 // "j", indexes 3 to 5 send "P", and every other index sends "N", each followed by
                 // the dial-in difference, for example "N2500". Reordering that list changes what
                 // the hardware is told.
-                if (g.FrmMain.cmbTreeType.SelectedIndex == 6)  //we call this an astral because the min on tree are all 0.200, - it's the only value that can be neg to tree
+                if (Globals.FrmMain.cmbTreeType.SelectedIndex == 6)  //we call this an astral because the min on tree are all 0.200, - it's the only value that can be neg to tree
                 {
                     this.sendToPortLn("a", "j" + dialin100us);
                 }
-                else if(g.FrmMain.cmbTreeType.SelectedIndex==4 || g.FrmMain.cmbTreeType.SelectedIndex == 3 || g.FrmMain.cmbTreeType.SelectedIndex == 5)  //any prostock tree
+                else if(Globals.FrmMain.cmbTreeType.SelectedIndex==4 || Globals.FrmMain.cmbTreeType.SelectedIndex == 3 || Globals.FrmMain.cmbTreeType.SelectedIndex == 5)  //any prostock tree
                 {
                     this.sendToPortLn("a", "P" + dialin100us);
                 }
@@ -276,7 +276,7 @@ namespace DP900sqlite_202005
             if (serialPort == null || !serialPort.IsOpen)
             {
                 this.CancelRace();
-                h.MessageOnTop("ERROR: No wireless controller found on " + g.FrmSettings.cmbPorts.Text);
+                Helpers.MessageOnTop("ERROR: No wireless controller found on " + Globals.FrmSettings.cmbPorts.Text);
                 return;
             }
         }
@@ -286,7 +286,7 @@ namespace DP900sqlite_202005
         /// </summary>
         private bool isStartAnd60ftTimesValid()
         {
-            if(g.FrmSettings.chkMid1.Checked)
+            if(Globals.FrmSettings.chkMid1.Checked)
             {
                 if(raceArgs.runL.IT1==decimal.Zero || raceArgs.runR.IT1 == decimal.Zero)
                 {
@@ -340,7 +340,7 @@ namespace DP900sqlite_202005
                 return "Serial Port Not Open";
             }
             this.sendToPortLn("s", "V");  //get version
-            h.wait(280);  //make sure we've given time for the version to come back
+            Helpers.wait(280);  //make sure we've given time for the version to come back
             return this.Version;
         }
         public void SetRealStage()
@@ -419,7 +419,7 @@ namespace DP900sqlite_202005
 
         public void SetTreeSignal(int value)  //1 normal, 0 inverted
         {
-            if (g.FrmSettings.chkInvertTreeSignal.Checked)
+            if (Globals.FrmSettings.chkInvertTreeSignal.Checked)
             {
                 this.sendToPortLn("s", "U0");
             }
@@ -437,7 +437,7 @@ namespace DP900sqlite_202005
             this.sendToPortLn("a", "r");  //reset prev test on hardware
             this.sendToPortLn("s", "T");  //Start box
             this.sendToPortLn("f", "T"); //Finish box 
-            h.wait(1000);
+            Helpers.wait(1000);
             pollStageSensorsTimer.Enabled = true;
             return "testSensors-todo";
         }
@@ -651,11 +651,11 @@ namespace DP900sqlite_202005
                     string statusData = packet.Substring(5, 8);
                     // Characters 4 to 7 feed the sensor model's left stage, right stage, left IT1
                     // and right IT1.
-                    g.mySensorModel.LeftStage = h.StrToInt(statusData[4].ToString());
-                    g.mySensorModel.RightStage = h.StrToInt(statusData[5].ToString());
-                    g.mySensorModel.LeftIt1 = h.StrToInt(statusData[6].ToString());
-                    g.mySensorModel.RightIt1 = h.StrToInt(statusData[7].ToString());
-                    g.mySensorModel.StartBoxRecTime = DateTime.Now; //record the time change
+                    Globals.mySensorModel.LeftStage = Helpers.StrToInt(statusData[4].ToString());
+                    Globals.mySensorModel.RightStage = Helpers.StrToInt(statusData[5].ToString());
+                    Globals.mySensorModel.LeftIt1 = Helpers.StrToInt(statusData[6].ToString());
+                    Globals.mySensorModel.RightIt1 = Helpers.StrToInt(statusData[7].ToString());
+                    Globals.mySensorModel.StartBoxRecTime = DateTime.Now; //record the time change
 
                     this.SensorStatusEvent?.Invoke();
                     // The model and SensorStatusEvent are updated before the split, so a packet
@@ -663,10 +663,10 @@ namespace DP900sqlite_202005
                     // The missing fields throw and are swallowed.
                     string[] statusPackets = packet.Split(new Char[] { ',' });
                     //changed lblStartMissedPackets and textbox belongs to sensor winform to what we called it in the designer - Xtreme hasn't been reworked for SensorModel
-                    int startPackets = h.StrToInt(statusPackets[1]);
-                    CrossThread.SetTextProperty(g.FrmMain.lblStartMissedPackets, statusPackets[1]);
-                    int finishPackets = h.StrToInt(statusPackets[2]);
-                    CrossThread.SetTextProperty(g.FrmMain.lblFinishMissedPackets, statusPackets[2]);
+                    int startPackets = Helpers.StrToInt(statusPackets[1]);
+                    CrossThread.SetTextProperty(Globals.FrmMain.lblStartMissedPackets, statusPackets[1]);
+                    int finishPackets = Helpers.StrToInt(statusPackets[2]);
+                    CrossThread.SetTextProperty(Globals.FrmMain.lblFinishMissedPackets, statusPackets[2]);
                 }
                 catch
                 {
@@ -687,25 +687,25 @@ namespace DP900sqlite_202005
             }
             if (packet.Substring(4, 1) == "z") //remote start packet - will not validate unless race could start - otherwise will just come through as noise
             {
-                g.FrmMain.RemoteStartButton();
+                Globals.FrmMain.RemoteStartButton();
             }
             // The two T replies differ only by the sender letter at index 2.
             if (packet.Substring(4, 1) == "T" && packet.Substring(2, 1) == "s")  //sensor status on startbox
             {
                 string statusData = packet.Substring(5);
-                g.mySensorModel.LeftStage = h.StrToInt(statusData[0].ToString());
-                g.mySensorModel.RightStage = h.StrToInt(statusData[1].ToString());
-                g.mySensorModel.LeftIt1 = h.StrToInt(statusData[2].ToString());
-                g.mySensorModel.RightIt1 = h.StrToInt(statusData[3].ToString());
+                Globals.mySensorModel.LeftStage = Helpers.StrToInt(statusData[0].ToString());
+                Globals.mySensorModel.RightStage = Helpers.StrToInt(statusData[1].ToString());
+                Globals.mySensorModel.LeftIt1 = Helpers.StrToInt(statusData[2].ToString());
+                Globals.mySensorModel.RightIt1 = Helpers.StrToInt(statusData[3].ToString());
             }
             if (packet.Substring(4, 1) == "T" && packet.Substring(2, 1) == "f")  //sensor status on finishbox
             {
-                g.mySensorModel.FinishBoxRecTime = DateTime.Now; //record the time change
+                Globals.mySensorModel.FinishBoxRecTime = DateTime.Now; //record the time change
                 string statusData = packet.Substring(5);
-                g.mySensorModel.LeftSpeed = h.StrToInt(statusData[0].ToString());
-                g.mySensorModel.RightSpeed = h.StrToInt(statusData[1].ToString());
-                g.mySensorModel.LeftFinish = h.StrToInt(statusData[2].ToString());
-                g.mySensorModel.RightFinish = h.StrToInt(statusData[3].ToString());
+                Globals.mySensorModel.LeftSpeed = Helpers.StrToInt(statusData[0].ToString());
+                Globals.mySensorModel.RightSpeed = Helpers.StrToInt(statusData[1].ToString());
+                Globals.mySensorModel.LeftFinish = Helpers.StrToInt(statusData[2].ToString());
+                Globals.mySensorModel.RightFinish = Helpers.StrToInt(statusData[3].ToString());
                 this.SensorStatusEvent?.Invoke();
             } 
 
@@ -716,7 +716,7 @@ namespace DP900sqlite_202005
                 string[] startData = packet.Substring(5).Split(new Char[] { ',' });  //again with the huge packet that breaks the RS232 protocol
                 decimal newReactionTime;
                 // A field of -999999 leaves the lane's current value untouched.
-                long tempReactionTime = h.StrToLong(startData[0]);
+                long tempReactionTime = Helpers.StrToLong(startData[0]);
                 if (tempReactionTime != -999999   ) //xtreme only: could be -999999 (1,0), 0 (0,1), or neg for red light
                 { //ensure the order of the packet is in L1,L2,R1,R2-  Will not receive a start if timeout or breakout is less than driver timer - we check on Hardware Initialization
                     // For example, 4523 becomes 0.4523 s. A negative raw value is kept as a
@@ -724,20 +724,20 @@ namespace DP900sqlite_202005
                     newReactionTime = (decimal)tempReactionTime / 10000.0m;
                     raceArgs.runL.RT = newReactionTime;
                 }
-                tempReactionTime = h.StrToLong(startData[1]);
+                tempReactionTime = Helpers.StrToLong(startData[1]);
                 if (tempReactionTime != -999999 ) //xtreme only: could be -999999 (1,0), 0 (0,1), or neg for red light
                 {
                     newReactionTime = (decimal)tempReactionTime / 10000.0m;
                     raceArgs.runR.RT = newReactionTime;
                 }
                 //for start, we'll use the 60' times as start of raw timers for backup
-                tempReactionTime = h.StrToLong(startData[2]);
+                tempReactionTime = Helpers.StrToLong(startData[2]);
                 if (tempReactionTime != -999999)  //we're sending the incorrect type of sensor into dp903 from xtreme_v2 naming
                 {
                     newReactionTime = (decimal)tempReactionTime / 10000.0m;
                     raceArgs.runL.IT1 = newReactionTime;
                 }
-                tempReactionTime = h.StrToLong(startData[3]);
+                tempReactionTime = Helpers.StrToLong(startData[3]);
                 if (tempReactionTime != -999999)
                 {
                     newReactionTime = (decimal)tempReactionTime / 10000.0m;
@@ -752,7 +752,7 @@ namespace DP900sqlite_202005
                 //modified for speed results - a sensor of 0 such as 0800, will return 4e24.  Field 1 of finishData is speed L, and field 2 is R.  
                 //ETs are in field 3 (L) and 4 (R)
                 long tempET;
-                tempET = h.StrToLong(finishData[2]);  //left finish - will be -999999 for invalid
+                tempET = Helpers.StrToLong(finishData[2]);  //left finish - will be -999999 for invalid
                 // Fields 0 and 1 are the left and right speed trap times, and 2 and 3 the left and
                 // right total times. A lane is filled only while its ET is still 0, so repeated F
                 // replies from polling can't overwrite it, and the run passed to Start must arrive
@@ -763,23 +763,23 @@ namespace DP900sqlite_202005
                     // TT runs from the same point as the reaction time, so ET subtracts it. TT
                     // 112345 gives 11.2345 s, and minus RT 0.4523 gives ET 10.7822.
                     raceArgs.runL.ET = raceArgs.runL.TT - raceArgs.runL.RT;
-                    if (h.StrToLong(finishData[0]) == -999999)
+                    if (Helpers.StrToLong(finishData[0]) == -999999)
                     {
                         raceArgs.runL.Speed = -999999;
                         raceArgs.runL.ITspeed = -999999;
                     }
                     else
                     {
-                        raceArgs.runL.ITspeed = (decimal)h.StrToLong(finishData[0]) / 10000.0m;
-                        raceArgs.runL.Speed = g.Controller.CalculateSpeed(raceArgs.runL.ITspeed, raceArgs.runL.TT);
+                        raceArgs.runL.ITspeed = (decimal)Helpers.StrToLong(finishData[0]) / 10000.0m;
+                        raceArgs.runL.Speed = Globals.Controller.CalculateSpeed(raceArgs.runL.ITspeed, raceArgs.runL.TT);
                     }
                 }
-                tempET = h.StrToLong(finishData[3]);
+                tempET = Helpers.StrToLong(finishData[3]);
                 if (tempET > -60000 && raceArgs.runR.ET == 0)
                 {
                     raceArgs.runR.TT = (decimal)tempET / 10000.0m;  //convert to true decimal time
                     raceArgs.runR.ET = raceArgs.runR.TT - raceArgs.runR.RT;
-                    if (h.StrToLong(finishData[1]) == -999999)
+                    if (Helpers.StrToLong(finishData[1]) == -999999)
                     {
                         // With no speed time, the right lane gets Speed 0 and ITspeed equal to TT.
                         // Once the race is over, both lanes are recomputed below.
@@ -788,8 +788,8 @@ namespace DP900sqlite_202005
                     }
                     else
                     {
-                        raceArgs.runR.ITspeed = (decimal)h.StrToLong(finishData[1]) / 10000.0m;
-                        raceArgs.runR.Speed = g.Controller.CalculateSpeed(raceArgs.runR.ITspeed, raceArgs.runR.TT);
+                        raceArgs.runR.ITspeed = (decimal)Helpers.StrToLong(finishData[1]) / 10000.0m;
+                        raceArgs.runR.Speed = Globals.Controller.CalculateSpeed(raceArgs.runR.ITspeed, raceArgs.runR.TT);
                     }
                 }
                 // Raised on every F reply, including partial ones and ones that arrive after the
@@ -802,7 +802,7 @@ namespace DP900sqlite_202005
                     // Stopped first so no further finish requests are queued.
                     this.pollSensorsTimer.Enabled = false;
                     comString = "";
-                    long tempValue = h.StrToLong(finishData[0]);
+                    long tempValue = Helpers.StrToLong(finishData[0]);
                     // Here a negative raw value also counts as missing, so each final speed is
                     // either computed or -999999.
                     if (tempValue == (-999999) || tempValue < 0)
@@ -813,9 +813,9 @@ namespace DP900sqlite_202005
                     else
                     {
                         raceArgs.runL.ITspeed = (decimal)tempValue / 10000.0m;
-                        raceArgs.runL.Speed = g.Controller.CalculateSpeed(raceArgs.runL.ITspeed, raceArgs.runL.TT);
+                        raceArgs.runL.Speed = Globals.Controller.CalculateSpeed(raceArgs.runL.ITspeed, raceArgs.runL.TT);
                     }
-                    tempValue = h.StrToLong(finishData[1]);
+                    tempValue = Helpers.StrToLong(finishData[1]);
                     if (tempValue == (-999999)|| tempValue < 0)
                     {
                         raceArgs.runR.Speed = -999999;
@@ -824,7 +824,7 @@ namespace DP900sqlite_202005
                     else
                     {
                         raceArgs.runR.ITspeed = (decimal)tempValue / 10000.0m;
-                        raceArgs.runR.Speed = g.Controller.CalculateSpeed(raceArgs.runR.ITspeed, raceArgs.runR.TT);
+                        raceArgs.runR.Speed = Globals.Controller.CalculateSpeed(raceArgs.runR.ITspeed, raceArgs.runR.TT);
                     }
 
                     // Both lanes share one timestamp.
@@ -833,16 +833,16 @@ namespace DP900sqlite_202005
                     // Stopped before the winner step so the timeout can't cancel a race that has
                     // finished.
                     timeoutTimer.Stop();
-                    g.Controller.ComputeRaceWinner(raceArgs.runL, raceArgs.runR);
+                    Globals.Controller.ComputeRaceWinner(raceArgs.runL, raceArgs.runR);
                     // The left lane is lit only when it holds position 1. Any other value,
                     // including a tie, lights the right lane.
                     if (raceArgs.runL.Position == 1)
                     {
-                        g.Hardware.FlashGreenLight("1");
+                        Globals.Hardware.FlashGreenLight("1");
                     }
                     else
                     {
-                        g.Hardware.FlashGreenLight("2");
+                        Globals.Hardware.FlashGreenLight("2");
                     }
                     // Listeners run while isRaceOn is still true.
                     this.RaceCompletedEvent?.Invoke(this, raceArgs);

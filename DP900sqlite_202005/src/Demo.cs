@@ -68,9 +68,9 @@ namespace DP900sqlite_202005
 
             // Speeds and the winner need every time in place, so they come after both lanes are
             // filled.
-            args.runL.Speed = g.Controller.CalculateSpeed(args.runL.ITspeed, args.runL.TT);
-            args.runR.Speed = g.Controller.CalculateSpeed(args.runR.ITspeed, args.runR.TT);
-            g.Controller.ComputeRaceWinner(args.runL, args.runR);
+            args.runL.Speed = Globals.Controller.CalculateSpeed(args.runL.ITspeed, args.runL.TT);
+            args.runR.Speed = Globals.Controller.CalculateSpeed(args.runR.ITspeed, args.runR.TT);
+            Globals.Controller.ComputeRaceWinner(args.runL, args.runR);
 
             args.runL.Time = DateTime.Now;
             // Both lanes share one timestamp.
@@ -111,9 +111,9 @@ namespace DP900sqlite_202005
             args.runR.ET = args.runR.TT - args.runR.RT;
             args.runR.ITspeed = args.runR.TT - (decimal)0.050;
 
-            args.runL.Speed = g.Controller.CalculateSpeed(args.runL.ITspeed, args.runL.TT);
-            args.runR.Speed = g.Controller.CalculateSpeed(args.runR.ITspeed, args.runR.TT);
-            g.Controller.ComputeRaceWinner(args.runL, args.runR);
+            args.runL.Speed = Globals.Controller.CalculateSpeed(args.runL.ITspeed, args.runL.TT);
+            args.runR.Speed = Globals.Controller.CalculateSpeed(args.runR.ITspeed, args.runR.TT);
+            Globals.Controller.ComputeRaceWinner(args.runL, args.runR);
 
             args.runL.Time = DateTime.Now;
             args.runR.Time = DateTime.Now;

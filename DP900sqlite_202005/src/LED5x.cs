@@ -46,7 +46,7 @@ namespace DP900sqlite_202005
 
         public LED5x()
         {
-            g.Hardware.RaceCompletedEvent += new System.EventHandler<DP900Library.RaceCompletedEventArgs>(OnRaceCompleted);
+            Globals.Hardware.RaceCompletedEvent += new System.EventHandler<DP900Library.RaceCompletedEventArgs>(OnRaceCompleted);
 
             // This must run before clearSign, which reads serialPort.
             OpenComPort();
@@ -55,15 +55,15 @@ namespace DP900sqlite_202005
             //Instatiate Timers
             pageTimer.Elapsed += new ElapsedEventHandler(OnPageTimerEvent);
 
-            cyclesMax = h.StrToInt(g.FrmSettings.txtSign5xTotalTime.Text);
+            cyclesMax = Helpers.StrToInt(Globals.FrmSettings.txtSign5xTotalTime.Text);
             // Seconds to whole milliseconds: 2.5 gives 2500 ms.
-            pageTimer.Interval = (int)(h.StrToDecimal(g.FrmSettings.txtSign5xCyleTime.Text, 3) * 1000);
+            pageTimer.Interval = (int)(Helpers.StrToDecimal(Globals.FrmSettings.txtSign5xCyleTime.Text, 3) * 1000);
             pageTimer.Enabled = true;
 
             resetPages();
 
             //Show Test windows
-            if (g.FrmSettings.chkDemo.Checked)
+            if (Globals.FrmSettings.chkDemo.Checked)
             {
                 FrmLeftSignTest.Show();
                 FrmRightSignTest.Show();
@@ -79,11 +79,11 @@ namespace DP900sqlite_202005
         {
             // Pages switched off in settings start as done and are skipped. With all three off,
             // every tick counts a pass.
-            if (!g.FrmSettings.chkSign5xET.Checked) { isETdone = true; }
+            if (!Globals.FrmSettings.chkSign5xET.Checked) { isETdone = true; }
             else isETdone = false;
-            if (!g.FrmSettings.chkSign5xRT.Checked) { isRTdone = true; }
+            if (!Globals.FrmSettings.chkSign5xRT.Checked) { isRTdone = true; }
             else isRTdone = false;
-            if (!g.FrmSettings.chkSign5xSpeed.Checked) { isSpeeddone = true; }
+            if (!Globals.FrmSettings.chkSign5xSpeed.Checked) { isSpeeddone = true; }
             else isSpeeddone = false;
         }
 
@@ -153,9 +153,9 @@ namespace DP900sqlite_202005
             timeOutTimer.Enabled = false;
             // Seconds to milliseconds like the page interval; under 500 ms the clamp below gives
             // 1000 ms.
-            timeOutTimer.Interval = (int)(h.StrToDecimal(g.FrmSettings.txtSign5xTotalTime.Text, 3) * 1000);
+            timeOutTimer.Interval = (int)(Helpers.StrToDecimal(Globals.FrmSettings.txtSign5xTotalTime.Text, 3) * 1000);
             if (timeOutTimer.Interval < 500) { timeOutTimer.Interval = 1000; }
-            cyclesMax = h.StrToInt(g.FrmSettings.txtSign5xTotalTime.Text);
+            cyclesMax = Helpers.StrToInt(Globals.FrmSettings.txtSign5xTotalTime.Text);
             // Zero or unparsable text still gives one pass, so the stop in updateSign is reached.
             if (cyclesMax == 0) { cyclesMax = 1; }
 
@@ -176,7 +176,7 @@ namespace DP900sqlite_202005
                     }
                     catch { }
             }
-            if (g.FrmSettings.chkDemo.Checked)
+            if (Globals.FrmSettings.chkDemo.Checked)
             {
                 CrossThread.SetTextProperty(FrmLeftSignTest.txtSign, blank.PadLeft(5));
                 CrossThread.SetTextProperty(FrmRightSignTest.txtSign, blank.PadLeft(5));
@@ -197,7 +197,7 @@ namespace DP900sqlite_202005
              }
             // Demo windows update even when the port is closed, so demo mode works without
             // hardware.
-            if (g.FrmSettings.chkDemo.Checked)
+            if (Globals.FrmSettings.chkDemo.Checked)
             {
                 if (id == "01") {CrossThread.SetTextProperty(FrmLeftSignTest.txtSign, data.PadLeft(5));}
                 if (id == "02") {CrossThread.SetTextProperty(FrmRightSignTest.txtSign, data.PadLeft(5));}
@@ -212,7 +212,7 @@ namespace DP900sqlite_202005
             //**************Arduino set up*********************
             if (serialPort != null)
             {
-                serialPort.PortName = g.FrmSettings.cmbSign5xCom.Text;
+                serialPort.PortName = Globals.FrmSettings.cmbSign5xCom.Text;
                 serialPort.DataBits = 8;
                 serialPort.Parity = Parity.None;
                 serialPort.StopBits = StopBits.One;

@@ -18,7 +18,7 @@ namespace DP900sqlite_202005
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
             Start();
-            Application.Run(g.FrmMain);
+            Application.Run(Globals.FrmMain);
         }
 
         /// <summary>
@@ -37,35 +37,35 @@ namespace DP900sqlite_202005
             DataAccess.UpgradeDataBase();
             DataAccess.TournamentID = DataAccess.GetActiveAndCompletedTournaments().Max(t => t.ID);
 
-            g.mySensorModel = new SensorModel();
-            g.Controller = new RaceContoller();
-            g.FrmSettings = new frmSettings();
+            Globals.mySensorModel = new SensorModel();
+            Globals.Controller = new RaceContoller();
+            Globals.FrmSettings = new frmSettings();
             // Its Load handler fills the lists and loads the saved settings, which everything
             // below reads.
-            g.FrmSettings.Show();
-            g.FrmSettings.Hide();
-            g.FrmSound = new frmSound();
-            g.FrmMain = new frmMain();
+            Globals.FrmSettings.Show();
+            Globals.FrmSettings.Hide();
+            Globals.FrmSound = new frmSound();
+            Globals.FrmMain = new frmMain();
 
-            g.Controller.SpeedTrapInInches = g.FrmSettings.txtSpeedTrap.Text.StrToDecimal(3);
-            g.Controller.MPH = g.FrmSettings.optMPH.Checked;
-            g.Controller.TrueStart = g.FrmSettings.chkTrueStart.Checked;
+            Globals.Controller.SpeedTrapInInches = Globals.FrmSettings.txtSpeedTrap.Text.StrToDecimal(3);
+            Globals.Controller.MPH = Globals.FrmSettings.optMPH.Checked;
+            Globals.Controller.TrueStart = Globals.FrmSettings.chkTrueStart.Checked;
 
-            g.Hardware = CreateHardware();
-            g.Hardware.OpenComPort(g.FrmSettings.cmbPorts.Text);
-            g.Hardware.SendAllConfigSettingsToHardware();
+            Globals.Hardware = CreateHardware();
+            Globals.Hardware.OpenComPort(Globals.FrmSettings.cmbPorts.Text);
+            Globals.Hardware.SendAllConfigSettingsToHardware();
 
             // The main window logs the runs, so its handler comes before the web pages'.
-            g.Hardware.RaceCompletedEvent += g.FrmMain.OnRaceCompleted;
-            g.Hardware.StageStatusEvent += g.FrmMain.OnStageStatus;
+            Globals.Hardware.RaceCompletedEvent += Globals.FrmMain.OnRaceCompleted;
+            Globals.Hardware.StageStatusEvent += Globals.FrmMain.OnStageStatus;
             new web();
             new sound();
-            if (g.FrmSettings.chkSign5x.Checked)
+            if (Globals.FrmSettings.chkSign5x.Checked)
                 new LED5x();
 
             Ftp2 ftp = new Ftp2();
             ftp.CreateFtpDirectory(Settings.Default.CloudDirectory);
-            ftp.AppendDataToFtpFile(g.FrmSettings.txtTrackName.Text + " " + Settings.Default.CloudDirectory + " " + DateTime.Now.ToString("yyMMdd HH:mm") + "\r\n");
+            ftp.AppendDataToFtpFile(Globals.FrmSettings.txtTrackName.Text + " " + Settings.Default.CloudDirectory + " " + DateTime.Now.ToString("yyMMdd HH:mm") + "\r\n");
         }
 
         /// <summary>
@@ -73,9 +73,9 @@ namespace DP900sqlite_202005
         /// </summary>
         public static IHardware CreateHardware()
         {
-            if (g.FrmSettings.chkDemo.Checked)
+            if (Globals.FrmSettings.chkDemo.Checked)
                 return new Demo();
-            switch (g.FrmSettings.cmbSystemType.Text)
+            switch (Globals.FrmSettings.cmbSystemType.Text)
             {
                 case nameof(eSystemType.DP903_Wireless):
                     return new DP903();

@@ -34,15 +34,15 @@ namespace DP900sqlite_202005
             }
             RunModel runL = laneRun(txtLeftRacer.Text, txtLeftCar.Text, txtLeftDialin.Text, 1);
             RunModel runR = laneRun(txtRightRacer.Text, txtRightCar.Text, txtRightDialin.Text, 2);
-            g.Hardware.SendDialin(txtLeftDialin.Text, txtRightDialin.Text);
-            g.Hardware.Start(runL, runR);
+            Globals.Hardware.SendDialin(txtLeftDialin.Text, txtRightDialin.Text);
+            Globals.Hardware.Start(runL, runR);
         }
 
         private RunModel laneRun(string racerName, string carName, string dialin, int laneNum)
         {
             RacerModel racer = DataAccess.GetRacerByName(racerName);
             long racerId = racer != null ? racer.id : DataAccess.SaveRacer(new RacerModel { Name = racerName });
-            decimal carDialin = h.StrToDecimal(dialin, 3);
+            decimal carDialin = Helpers.StrToDecimal(dialin, 3);
             CarModel car = DataAccess.GetCarByCarNameAndRacerId(carName, racerId);
             long carId = car != null ? car.id : DataAccess.MergeCar(new CarModel { Name = carName, Racerid = racerId, Dialin = carDialin });
             return new RunModel { RacerId = racerId, CarId = carId, Dialin = carDialin, LaneNum = laneNum };
@@ -54,7 +54,7 @@ namespace DP900sqlite_202005
         /// </summary>
         public void OnRaceCompleted(object sender, RaceCompletedEventArgs e)
         {
-            g.Controller.LogRace(e.runL, e.runR);
+            Globals.Controller.LogRace(e.runL, e.runR);
             string left = runResult(e.runL);
             string right = runResult(e.runR);
             lastRaceResults = "Left lane\r\n" + left + "\r\n\r\nRight lane\r\n" + right;
@@ -64,10 +64,10 @@ namespace DP900sqlite_202005
 
         private string runResult(RunModel run)
         {
-            int decimalPlaces = h.StrToInt(g.FrmSettings.cmbDecimalPlaces.Text);
-            return "RT " + h.RoundDown(run.RT, decimalPlaces) +
-                "\r\nET " + h.RoundDown(run.ET, decimalPlaces) +
-                "\r\nSpeed " + h.RoundDown(run.Speed, 1) +
+            int decimalPlaces = Helpers.StrToInt(Globals.FrmSettings.cmbDecimalPlaces.Text);
+            return "RT " + Helpers.RoundDown(run.RT, decimalPlaces) +
+                "\r\nET " + Helpers.RoundDown(run.ET, decimalPlaces) +
+                "\r\nSpeed " + Helpers.RoundDown(run.Speed, 1) +
                 "\r\n" + (run.Position == (int)Enumerations.PositionRaceWinner.winner ? "WIN" : "LOSS");
         }
 
@@ -94,12 +94,12 @@ namespace DP900sqlite_202005
 
         private void mnuSettings_Click(object sender, EventArgs e)
         {
-            g.FrmSettings.Show();
+            Globals.FrmSettings.Show();
         }
 
         private void mnuSound_Click(object sender, EventArgs e)
         {
-            g.FrmSound.Show();
+            Globals.FrmSound.Show();
         }
 
         private void mnuResults_Click(object sender, EventArgs e)
@@ -120,8 +120,8 @@ namespace DP900sqlite_202005
 
         private void mnuTestSensors_Click(object sender, EventArgs e)
         {
-            string result = g.Hardware.TestSensors();
-            SensorModel s = g.mySensorModel;
+            string result = Globals.Hardware.TestSensors();
+            SensorModel s = Globals.mySensorModel;
             MessageBox.Show(result +
                 "\r\nStage " + s.LeftStage + " " + s.RightStage +
                 "\r\n60ft " + s.LeftIt1 + " " + s.RightIt1 +
@@ -131,12 +131,12 @@ namespace DP900sqlite_202005
 
         private void mnuFirmwareVersion_Click(object sender, EventArgs e)
         {
-            MessageBox.Show("Firmware version: " + g.Hardware.GetVersion());
+            MessageBox.Show("Firmware version: " + Globals.Hardware.GetVersion());
         }
 
         private void mnuSync_Click(object sender, EventArgs e)
         {
-            structSyncResult sync = g.Hardware.SyncMasterTime();
+            structSyncResult sync = Globals.Hardware.SyncMasterTime();
             MessageBox.Show("Difference: " + sync.SyncDiff +
                 "\r\nStart module responded: " + sync.StartModuleResponded +
                 "\r\nFinish module responded: " + sync.FinishModuleResponded);
@@ -144,12 +144,12 @@ namespace DP900sqlite_202005
 
         private void mnuLightShow_Click(object sender, EventArgs e)
         {
-            g.Hardware.RunLightShow();
+            Globals.Hardware.RunLightShow();
         }
 
         private void mnuCancelRace_Click(object sender, EventArgs e)
         {
-            g.Hardware.CancelRace();
+            Globals.Hardware.CancelRace();
         }
     }
 }

@@ -218,7 +218,7 @@ namespace DP900sqlite_202005
 
         private void btnAutoSetComPort_Click_1(object sender, EventArgs e)
         {
-            g.Hardware.AutoSetComPort();
+            Globals.Hardware.AutoSetComPort();
         }
 
         private void radioButton3_CheckedChanged(object sender, EventArgs e)
@@ -302,11 +302,11 @@ namespace DP900sqlite_202005
             }
 
             SettingsChangedEvent?.Invoke();
-            g.Controller.TrueStart = g.FrmSettings.chkTrueStart.Checked;
-            g.Hardware.SendAllConfigSettingsToHardware();
+            Globals.Controller.TrueStart = Globals.FrmSettings.chkTrueStart.Checked;
+            Globals.Hardware.SendAllConfigSettingsToHardware();
 
-            g.Controller.SpeedTrapInInches = g.FrmSettings.txtSpeedTrap.Text.StrToDecimal(3);
-            g.Controller.MPH = g.FrmSettings.optMPH.Checked;
+            Globals.Controller.SpeedTrapInInches = Globals.FrmSettings.txtSpeedTrap.Text.StrToDecimal(3);
+            Globals.Controller.MPH = Globals.FrmSettings.optMPH.Checked;
 
 
             Hide();
@@ -354,27 +354,27 @@ namespace DP900sqlite_202005
         /// </summary>
         private void SetupUserInterface()
         {
-            if (g.FrmSettings.cmbSystemType.Text == "DP500_Wired")
+            if (Globals.FrmSettings.cmbSystemType.Text == "DP500_Wired")
             {
-                g.FrmSettings.cmbTimeOut.Visible = false;
-                g.FrmSettings.lblTimeout.Visible = false;
-                g.FrmSettings.chkAuxSpeedTrap.Visible = false;
+                Globals.FrmSettings.cmbTimeOut.Visible = false;
+                Globals.FrmSettings.lblTimeout.Visible = false;
+                Globals.FrmSettings.chkAuxSpeedTrap.Visible = false;
 
-                g.FrmSettings.chkAux.Visible = false;
-                g.FrmSettings.txtAuxLabel.Visible = false;
-                g.FrmSettings.lblFilter.Visible = true;
-                g.FrmSettings.cmbSensorFilter.Visible = true;
+                Globals.FrmSettings.chkAux.Visible = false;
+                Globals.FrmSettings.txtAuxLabel.Visible = false;
+                Globals.FrmSettings.lblFilter.Visible = true;
+                Globals.FrmSettings.cmbSensorFilter.Visible = true;
             }
-            if (g.FrmSettings.cmbSystemType.Text == "DP900_Wireless")
+            if (Globals.FrmSettings.cmbSystemType.Text == "DP900_Wireless")
             {
-                g.FrmSettings.cmbTimeOut.Visible = false;
-                g.FrmSettings.lblTimeout.Visible = false;
-                g.FrmSettings.chkAuxSpeedTrap.Visible = false;
+                Globals.FrmSettings.cmbTimeOut.Visible = false;
+                Globals.FrmSettings.lblTimeout.Visible = false;
+                Globals.FrmSettings.chkAuxSpeedTrap.Visible = false;
 
-                g.FrmSettings.chkAux.Visible = false;
-                g.FrmSettings.txtAuxLabel.Visible = false;
-                g.FrmSettings.lblFilter.Visible = true;
-                g.FrmSettings.cmbSensorFilter.Visible = true;
+                Globals.FrmSettings.chkAux.Visible = false;
+                Globals.FrmSettings.txtAuxLabel.Visible = false;
+                Globals.FrmSettings.lblFilter.Visible = true;
+                Globals.FrmSettings.cmbSensorFilter.Visible = true;
             }
             if ((cmbSystemType.Text == "DP3000"))
             {
@@ -390,17 +390,17 @@ namespace DP900sqlite_202005
 
             // Must stay after the DP3000-only block: for DP2000 it turns chkAuxSpeedTrap back on
             // after that block hid it.
-            if ((g.FrmSettings.cmbSystemType.Text == "DP3000") || (g.FrmSettings.cmbSystemType.Text == "DP2000"))
+            if ((Globals.FrmSettings.cmbSystemType.Text == "DP3000") || (Globals.FrmSettings.cmbSystemType.Text == "DP2000"))
             {
-                g.FrmSettings.cmbTimeOut.Visible = true;
-                g.FrmSettings.lblTimeout.Visible = true;
+                Globals.FrmSettings.cmbTimeOut.Visible = true;
+                Globals.FrmSettings.lblTimeout.Visible = true;
 
-                g.FrmSettings.chkAuxSpeedTrap.Visible = true;
+                Globals.FrmSettings.chkAuxSpeedTrap.Visible = true;
 
-                g.FrmSettings.chkAux.Visible = true;
-                g.FrmSettings.txtAuxLabel.Visible = true;
-                g.FrmSettings.lblFilter.Visible = false;
-                g.FrmSettings.cmbSensorFilter.Visible = false;
+                Globals.FrmSettings.chkAux.Visible = true;
+                Globals.FrmSettings.txtAuxLabel.Visible = true;
+                Globals.FrmSettings.lblFilter.Visible = false;
+                Globals.FrmSettings.cmbSensorFilter.Visible = false;
             }
         }
 

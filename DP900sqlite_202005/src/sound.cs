@@ -13,7 +13,7 @@ namespace DP900sqlite_202005
         static SpeechSynthesizer reader = new SpeechSynthesizer(); 
         public sound()
         {
-            g.Hardware.RaceCompletedEvent += new EventHandler<RaceCompletedEventArgs>(OnRaceCompleted);
+            Globals.Hardware.RaceCompletedEvent += new EventHandler<RaceCompletedEventArgs>(OnRaceCompleted);
             reader.SelectVoiceByHints(VoiceGender.Female, VoiceAge.Adult);
             reader.Volume = 100; //0..100
             reader.SetOutputToDefaultAudioDevice();
@@ -22,41 +22,41 @@ namespace DP900sqlite_202005
         void OnRaceCompleted(object sender, RaceCompletedEventArgs args)
         {
             string results;
-            int decimalPlaces= h.StrToInt(g.FrmSettings.cmbDecimalPlaces.Text);  //set via form slider
+            int decimalPlaces= Helpers.StrToInt(Globals.FrmSettings.cmbDecimalPlaces.Text);  //set via form slider
             // Stops any announcement still playing so the results of back-to-back races don't
             // queue up behind each other.
             reader.SpeakAsyncCancelAll();
             // SpeakAsync queues prompts in call order, so each label is spoken right before its
             // value.
-            if (g.FrmSound.chkET.Checked == true)
+            if (Globals.FrmSound.chkET.Checked == true)
             {
-                results = h.RoundDown(args.runL.ET,decimalPlaces).ToString();
+                results = Helpers.RoundDown(args.runL.ET,decimalPlaces).ToString();
                 reader.SpeakAsync("left lane ET");
                 reader.SpeakAsync(results);
-                results = h.RoundDown(args.runR.ET, decimalPlaces).ToString();
+                results = Helpers.RoundDown(args.runR.ET, decimalPlaces).ToString();
                 reader.SpeakAsync("right lane ET");
                 reader.SpeakAsync(results);
             }
-            if (g.FrmSound.chkRT.Checked == true)
+            if (Globals.FrmSound.chkRT.Checked == true)
             {
-                results = h.RoundDown(args.runL.RT, decimalPlaces).ToString();
+                results = Helpers.RoundDown(args.runL.RT, decimalPlaces).ToString();
                 reader.SpeakAsync("left lane RT");
                 reader.SpeakAsync(results);
-                results = h.RoundDown(args.runR.RT, decimalPlaces).ToString();
+                results = Helpers.RoundDown(args.runR.RT, decimalPlaces).ToString();
                 reader.SpeakAsync("right lane RT");
                 reader.SpeakAsync(results);
             }
-            if (g.FrmSound.chkSpeed.Checked == true)
+            if (Globals.FrmSound.chkSpeed.Checked == true)
             {
                 // Speed always uses one decimal place, whatever cmbDecimalPlaces says.
-                results = h.RoundDown(args.runL.Speed, 1).ToString();
+                results = Helpers.RoundDown(args.runL.Speed, 1).ToString();
                 reader.SpeakAsync("left lane Speed");
                 reader.SpeakAsync(results);
-                results = h.RoundDown(args.runR.Speed, 1).ToString();
+                results = Helpers.RoundDown(args.runR.Speed, 1).ToString();
                 reader.SpeakAsync("right lane Speed");
                 reader.SpeakAsync(results);
             }
-            if (g.FrmSound.chkWinner.Checked == true)
+            if (Globals.FrmSound.chkWinner.Checked == true)
             {
                 // Any position other than 1 for the left lane, including a tie, is announced as a
                 // right lane win.

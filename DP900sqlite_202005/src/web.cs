@@ -28,8 +28,8 @@ namespace DP900sqlite_202005
     {
             
 
-            g.Hardware.RaceCompletedEvent -= OnRaceCompleted;
-            g.Hardware.RaceCompletedEvent += OnRaceCompleted;
+            Globals.Hardware.RaceCompletedEvent -= OnRaceCompleted;
+            Globals.Hardware.RaceCompletedEvent += OnRaceCompleted;
         }
 
         /// <summary>
@@ -80,16 +80,16 @@ namespace DP900sqlite_202005
             RacerModel r2 = DataAccess.GetRacerById(e.runR.RacerId);
             CarModel c1 = DataAccess.GetCarById(e.runL.CarId);
             CarModel c2 = DataAccess.GetCarById(e.runR.CarId);
-            int dec = h.StrToInt(g.FrmSettings.cmbDecimalPlaces.Text);
+            int dec = Helpers.StrToInt(Globals.FrmSettings.cmbDecimalPlaces.Text);
             // Printed to the places it rounds to: 3 gives "0.000"; any other value, including an
             // empty box, gives four places.
             string strFormat3or4 = dec == 3 ? "0.000" : "0.0000";
             // Rounding writes back into e.runL and e.runR, so after this call the run objects hold
             // the rounded RT and ET.
-            e.runL.RT = h.RoundDown(e.runL.RT, dec);
-            e.runR.RT = h.RoundDown(e.runR.RT, dec);
-            e.runL.ET = h.RoundDown(e.runL.ET, dec);
-            e.runR.ET = h.RoundDown(e.runR.ET, dec);
+            e.runL.RT = Helpers.RoundDown(e.runL.RT, dec);
+            e.runR.RT = Helpers.RoundDown(e.runR.RT, dec);
+            e.runL.ET = Helpers.RoundDown(e.runL.ET, dec);
+            e.runR.ET = Helpers.RoundDown(e.runR.ET, dec);
             
             // Padding comes before encoding, so a name containing a character such as & still
             // fills its column once the browser decodes the entity. A racer or car that is no

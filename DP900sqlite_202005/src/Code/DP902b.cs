@@ -12,8 +12,8 @@ namespace DP900sqlite_202005.Code
         {
             // Parsed to 3 decimals and scaled by 10000, e.g. "7.125" becomes 71250; the cast drops
             // any remaining fraction.
-            int dialin1 = (int)(h.StrToDecimal(strDialin1, 3) * 10000M);
-            int dialin2 = (int)(h.StrToDecimal(strDialin2, 3) * 10000M);
+            int dialin1 = (int)(Helpers.StrToDecimal(strDialin1, 3) * 10000M);
+            int dialin2 = (int)(Helpers.StrToDecimal(strDialin2, 3) * 10000M);
             // Left minus right, so it can be negative: 71250 - 70000 = 1250. It is only stored
             // here and sent when the race starts.
             dialinDifference = dialin1 - dialin2;
@@ -48,7 +48,7 @@ namespace DP900sqlite_202005.Code
                 dataList.Clear();
 
                 //IMPORTANT
-                if (g.FrmMain.cmbTreeType.SelectedIndex == 4 || g.FrmMain.cmbTreeType.SelectedIndex == 3 || g.FrmMain.cmbTreeType.SelectedIndex == 5)
+                if (Globals.FrmMain.cmbTreeType.SelectedIndex == 4 || Globals.FrmMain.cmbTreeType.SelectedIndex == 3 || Globals.FrmMain.cmbTreeType.SelectedIndex == 5)
                 {
                     // Tree types 3, 4 and 5 take the difference with a "P" prefix, all others with
                     // "N".

@@ -6,7 +6,7 @@ namespace DP900sqlite_202005
     /// The program's parts, created and joined once by Program.Start, read by the drivers, the web
     /// pages, the sound, the sign and the forms.
     /// </summary>
-    static class g
+    static class Globals
     {
         public static frmMain FrmMain;
         public static frmSettings FrmSettings;

@@ -10,7 +10,7 @@ namespace DP900sqlite_202005
     /// <summary>
     /// Helpers shared by the drivers and the forms. Text that does not parse gives 0.
     /// </summary>
-    public static class h
+    public static class Helpers
     {
         public static int StrToInt(string text)
         {
