@@ -8,7 +8,6 @@ using System.Data.SQLite;
 using System.Linq;
 using System.Windows.Forms;
 using System.ComponentModel;
-using System.Diagnostics;
 
 
 namespace DP900Library
@@ -362,10 +361,9 @@ namespace DP900Library
         {
             using (IDbConnection cnn = new SQLiteConnection(LoadConnectionString()))
             {
-                int currentTournamentId = TournamentID;
                 // The column name tournementid is used as it stands in the table. Only rows of the
                 // current tournament are returned.
-                return cnn.Query<BracketModel>("SELECT * FROM Bracket WHERE tournementid = @TournamentId", new { TournamentId = currentTournamentId }).ToList();
+                return cnn.Query<BracketModel>("SELECT * FROM Bracket WHERE tournementid = @TournamentId", new { TournamentId = TournamentID }).ToList();
             }
         }
 
@@ -373,9 +371,6 @@ namespace DP900Library
 
         public static void SaveBrackets(List<BracketModel> bracket)
         {
-            Stopwatch stopWatch = Stopwatch.StartNew();
-
-
             using (SQLiteConnection cnn = new SQLiteConnection(LoadConnectionString()))
             {
                 cnn.Open();
@@ -388,10 +383,6 @@ namespace DP900Library
                 commit.ExecuteNonQuery();
                 cnn.Close();
             }
-
-
-            stopWatch.Stop();
-
         }
 
 
@@ -448,7 +439,7 @@ namespace DP900Library
 
 
 
-        public static RunModel GetLastRunByCarid(long mycarid)
+        public static RunModel GetLastRunByCarid(long carid)
         {
             try
             {
@@ -460,13 +451,13 @@ namespace DP900Library
 
                     // With no runs for the car, Max throws on the empty list. The catch then turns
                     // that into null, so null means "no run found" as well as "error".
-                    var myRun = cnn.Query<RunModel>("SELECT * From run WHERE Carid=@carid", new { carid = mycarid }).ToList();
+                    var runs = cnn.Query<RunModel>("SELECT * From run WHERE Carid=@carid", new { carid }).ToList();
 
                     // Ids grow with each insert, so the largest id is the most recent run.
-                    long idFound = myRun.Max(x => x.id);
+                    long idFound = runs.Max(x => x.id);
 
 
-                    RunModel output = myRun.First(x => x.id == idFound);
+                    RunModel output = runs.First(x => x.id == idFound);
 
                     return output;
                 }
@@ -484,14 +475,13 @@ namespace DP900Library
         {
             // The argument is updated in place. Only its Id is replaced, with the Id of the stored
             // row.
-            BracketModel tempBracket= new BracketModel();
-            long mycarid = bracket.CarId;
+            BracketModel tempBracket;
             using (IDbConnection cnn = new SQLiteConnection(LoadConnectionString()))
             {
                  // This takes the first bracket holding the car in the current tournament. A
                  // bracket with this CarId must exist there, because otherwise tempBracket is null
                  // and the Id copy throws.
-                 tempBracket = cnn.Query<BracketModel>("SELECT * FROM Bracket WHERE carid=@carid AND tournementid=@TournamentId", new { carid = mycarid, TournamentId = TournamentID }).FirstOrDefault();
+                 tempBracket = cnn.Query<BracketModel>("SELECT * FROM Bracket WHERE carid=@carid AND tournementid=@TournamentId", new { carid = bracket.CarId, TournamentId = TournamentID }).FirstOrDefault();
             }
             bracket.Id = tempBracket.Id;
             UpdateBracket(bracket);
@@ -499,12 +489,11 @@ namespace DP900Library
 
         public static void UpdateBracketByRecord(BracketModel bracket)
         {
-            BracketModel tempBracket = new BracketModel();
+            BracketModel tempBracket;
 
-            long aid = bracket.Id;
             using (IDbConnection cnn = new SQLiteConnection(LoadConnectionString()))
             {
-                tempBracket = cnn.Query<BracketModel>("SELECT * FROM Bracket WHERE id=@id", new { id = aid }).FirstOrDefault();
+                tempBracket = cnn.Query<BracketModel>("SELECT * FROM Bracket WHERE id=@id", new { id = bracket.Id }).FirstOrDefault();
             }
             bracket.Id = tempBracket.Id;
             UpdateBracket(bracket);
@@ -630,16 +619,16 @@ namespace DP900Library
             }
         }
 
-        public static bool DeleteRacerById(long id2)
+        public static bool DeleteRacerById(long id)
         {
-            bool sucess = false; ;
+            bool success = false;
             using (IDbConnection cnn = new SQLiteConnection(LoadConnectionString()))
             {
-                var aa = new RacerModel();
-                aa.id = id2;
-                sucess = cnn.Delete(aa);
+                var racer = new RacerModel();
+                racer.id = id;
+                success = cnn.Delete(racer);
             }
-            return sucess;
+            return success;
         }
 
         public static RacerModel GetRacerById(long id)
@@ -658,15 +647,15 @@ namespace DP900Library
             }
         }
 
-        public static List<RacerModel> FindRacer (string s)
+        public static List<RacerModel> FindRacer (string name)
         {
             // The search is a prefix match: text typed at the start of a name finds every racer
             // whose name begins with it.
-            s = s + "%";
+            name = name + "%";
 
             using (IDbConnection cnn = new SQLiteConnection(LoadConnectionString()))
             {
-                return cnn.Query<RacerModel>("select * from Racer WHERE name like @name", new { name = s + "%" }).ToList();
+                return cnn.Query<RacerModel>("select * from Racer WHERE name like @name", new { name = name + "%" }).ToList();
             }
         }
         
@@ -701,16 +690,14 @@ namespace DP900Library
 
             List<CarModel> carModels = LoadCars();
 
-            int aa = carModels.Count;
-
             int deleted = 0;
             // The loop runs backwards so RemoveAt does not shift entries still to be visited. For
             // example, with 5 cars, removing index 3 leaves indices 0 to 2 unchanged. A car counts
             // as orphaned when no racer has its Racerid.
-            for (int i = aa - 1; i >= 0; i--)
+            for (int i = carModels.Count - 1; i >= 0; i--)
             {
-                RacerModel abc = GetRacerById(carModels[i].Racerid);
-                if (abc == null)
+                RacerModel racer = GetRacerById(carModels[i].Racerid);
+                if (racer == null)
                 {
                     DataAccess.DeleteCarById(carModels[i].id);
                     carModels.RemoveAt(i);
@@ -949,13 +936,13 @@ namespace DP900Library
             }
             return numdeleted;
         }
-        public static void DeleteCarById(long id2)
+        public static void DeleteCarById(long id)
         {
             using (IDbConnection cnn = new SQLiteConnection(LoadConnectionString()))
             {
-                var aa = new CarModel();
-                aa.id = id2;
-                cnn.Delete(aa);
+                var car = new CarModel();
+                car.id = id;
+                cnn.Delete(car);
             }
         }
 
@@ -986,7 +973,7 @@ namespace DP900Library
             }
         }
 
-        public static long GetLastRaceNum(RaceModel car)
+        public static long GetLastRaceNum(RaceModel race)
       {
             using (IDbConnection cnn = new SQLiteConnection(LoadConnectionString()))
             {
@@ -1092,9 +1079,9 @@ namespace DP900Library
 
             using (IDbConnection cnn = new SQLiteConnection(LoadConnectionString()))
             {
-                var aa = new ClassModel();
-                aa.id = deleteid;
-                cnn.Delete(aa);
+                var carClass = new ClassModel();
+                carClass.id = deleteid;
+                cnn.Delete(carClass);
 
 
                 // First throws when the list has no entry with this id, and that is ignored. The
@@ -1116,9 +1103,9 @@ namespace DP900Library
         {
             using (IDbConnection cnn = new SQLiteConnection(LoadConnectionString()))
             {
-                var aa = new ClassModel();
-                aa.id = deleteid;
-                cnn.Delete(aa);
+                var carClass = new ClassModel();
+                carClass.id = deleteid;
+                cnn.Delete(carClass);
             }
         }
         public static long SaveRun(RunModel Run, BindingList<RunModel> RunModels= null)
@@ -1186,10 +1173,10 @@ namespace DP900Library
         {
            // Name is a prefix match, and only the first racer found is used. No match returns an
            // empty list.
-           var raceers = FindRacer(name);
-           if (raceers.Count==0)
+           var racers = FindRacer(name);
+           if (racers.Count==0)
                 return new List<RunModel>();
-           var racerid = raceers[0].id;
+           var racerid = racers[0].id;
 
             using (IDbConnection cnn = new SQLiteConnection(LoadConnectionString()))
             {

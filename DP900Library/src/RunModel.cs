@@ -16,10 +16,10 @@ namespace DP900Library
         /// Truncates toward negative infinity, never rounds up: RoundDown(4.5678, 2) gives 4.56,
         /// RoundDown(-1.231, 2) gives -1.24.
         /// </summary>
-        public static decimal RoundDown(decimal i, int decimalPlaces)
+        public static decimal RoundDown(decimal value, int decimalPlaces)
         {
             var power = Convert.ToDecimal(Math.Pow(10, decimalPlaces));
-            return Math.Floor(i * power) / power;
+            return Math.Floor(value * power) / power;
         }
         [Key]
         public long id { get; set; }
