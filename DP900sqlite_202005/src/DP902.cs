@@ -109,7 +109,7 @@ namespace DP900sqlite_202005
         {
             pollStageSensorsTimer.Elapsed -= OnPollStageSensorsTimerEvent;
             pollStageSensorsTimer.Elapsed += OnPollStageSensorsTimerEvent;
-            pollStageSensorsTimer.Interval = 50;
+            pollStageSensorsTimer.Interval = (int)eTimer.PollStageSensors;
 
             // This timer runs from construction onward, even before a port is opened.
             sendComDataTimer.Elapsed += OnSendComDataTimer;
@@ -173,10 +173,10 @@ namespace DP900sqlite_202005
         /// </summary>
         public void SendDialin(string strDialin1 = "0",string strDialin2 = "0")
         {
-            int a = (int)(Helpers.StrToDecimal(strDialin1, 3) * 10000);  //100us
-            int b = (int)(Helpers.StrToDecimal(strDialin2, 3) * 10000);
-            int diff = Math.Abs(a - b);
-            if (a < b)
+            int dialin1 = (int)(Helpers.StrToDecimal(strDialin1, 3) * 10000);  //100us
+            int dialin2 = (int)(Helpers.StrToDecimal(strDialin2, 3) * 10000);
+            int diff = Math.Abs(dialin1 - dialin2);
+            if (dialin1 < dialin2)
             {
                 this.sendToPortLn("00", "A" + diff.ToString() + ",0");
                 this.sendToPortLn("00", "A" + diff.ToString() + ",0");  //2nd packet due to dp900 protocol
@@ -273,7 +273,7 @@ namespace DP900sqlite_202005
             if(serialPort == null)
                 return "Serial Port Not Open";
             this.sendToPortLn("02", "V"); // version - Must use master module address
-            Helpers.wait(170);//blocking
+            Helpers.wait((int)eTimer.sendData);//blocking
             return this.Version;
 
 
@@ -313,13 +313,11 @@ namespace DP900sqlite_202005
         }
         public void SetTimout(int timeOut)
         {
-            string Slask = timeOut.ToString();
-            sendToPortLn("00", "C" + Slask); // set Timout
+            sendToPortLn("00", "C" + timeOut.ToString()); // set Timout
         }
         public void SetSensorFilter(int ticks)
         {
-            string Slask = ticks.ToString();
-            sendToPortLn("00", "D" + Slask); // set sensor filter
+            sendToPortLn("00", "D" + ticks.ToString()); // set sensor filter
         }
        
         public void SetTrueStartOn()
@@ -332,14 +330,11 @@ namespace DP900sqlite_202005
         }
         public void SetProTreeTime(int ticks)
         {
-            string Slask = ticks.ToString();
-            sendToPortLn("02", "B" + Slask); // set pro tree on time
+            sendToPortLn("02", "B" + ticks.ToString()); // set pro tree on time
         }
         public void SetFullTreeTime(int ticks)
         {
-
-            string Slask = ticks.ToString();
-            sendToPortLn("02", "K" + Slask); // set full tree on time
+            sendToPortLn("02", "K" + ticks.ToString()); // set full tree on time
         }
         public void SetTreeSignal(int value)
         {
@@ -495,7 +490,7 @@ namespace DP900sqlite_202005
                 {
                     PelrazoFound = true;  //test for Pelrazo interface firmware. see autoset com port to see how this is used
                 }
-                if (c == (char)1 || c == @"@"[0])
+                if (c == (char)1 || c == '@')
                 {
                     comString = "";  //begin monitoring 
                 }
@@ -876,7 +871,7 @@ namespace DP900sqlite_202005
             GetMasterTimeHold("03");        
 
             // This is a fixed 9.5 s block whether or not the replies arrive sooner.
-            const int delay = 9500;
+            const int delay = (int)eTimer.SyncResult;
             Helpers.wait(delay);//give the serial port enough time to respond. Tuned for Intel i7
             this.SyncResult.SyncDiff = SyncResult.MasterTimeHold02 - SyncResult.MasterTimeHold03;
             if (this.SyncResult.MasterTimeHold02 == -1)

@@ -340,7 +340,7 @@ namespace DP900sqlite_202005
                 return "Serial Port Not Open";
             }
             this.sendToPortLn("s", "V");  //get version
-            Helpers.wait(280);  //make sure we've given time for the version to come back
+            Helpers.wait((int)eTimer.sendData);  //make sure we've given time for the version to come back
             return this.Version;
         }
         public void SetRealStage()
@@ -387,13 +387,11 @@ namespace DP900sqlite_202005
         /// </summary>
         public void SetTimout(int timeOut)
         {
-            string to = timeOut.ToString();
-            this.sendToPortLn("a", "C"+to);
+            this.sendToPortLn("a", "C" + timeOut.ToString());
         }
         public void SetSensorFilter(int ticks)
         {
-            string tick = ticks.ToString();
-            this.sendToPortLn("a", "D" + tick);
+            this.sendToPortLn("a", "D" + ticks.ToString());
 
         }
 
@@ -408,13 +406,11 @@ namespace DP900sqlite_202005
 
         public void SetProTreeTime(int ticks)
         {
-            string tick = ticks.ToString();
-            this.sendToPortLn("s", "B" + tick);
+            this.sendToPortLn("s", "B" + ticks.ToString());
         }
         public void SetFullTreeTime(int ticks)
         {
-            string tick = ticks.ToString();
-            this.sendToPortLn("s", "K" + tick);
+            this.sendToPortLn("s", "K" + ticks.ToString());
         }
 
         public void SetTreeSignal(int value)  //1 normal, 0 inverted
@@ -663,9 +659,7 @@ namespace DP900sqlite_202005
                     // The missing fields throw and are swallowed.
                     string[] statusPackets = packet.Split(new Char[] { ',' });
                     //changed lblStartMissedPackets and textbox belongs to sensor winform to what we called it in the designer - Xtreme hasn't been reworked for SensorModel
-                    int startPackets = Helpers.StrToInt(statusPackets[1]);
                     CrossThread.SetTextProperty(Globals.FrmMain.lblStartMissedPackets, statusPackets[1]);
-                    int finishPackets = Helpers.StrToInt(statusPackets[2]);
                     CrossThread.SetTextProperty(Globals.FrmMain.lblFinishMissedPackets, statusPackets[2]);
                 }
                 catch
@@ -714,34 +708,34 @@ namespace DP900sqlite_202005
                 // Fields 0 and 1 are the left and right reaction times, and 2 and 3 the left and
                 // right IT1, all in 100 µs. Fields after 3 are not read.
                 string[] startData = packet.Substring(5).Split(new Char[] { ',' });  //again with the huge packet that breaks the RS232 protocol
-                decimal newReactionTime;
+                decimal newTime;
                 // A field of -999999 leaves the lane's current value untouched.
-                long tempReactionTime = Helpers.StrToLong(startData[0]);
-                if (tempReactionTime != -999999   ) //xtreme only: could be -999999 (1,0), 0 (0,1), or neg for red light
+                long rawTime = Helpers.StrToLong(startData[0]);
+                if (rawTime != -999999   ) //xtreme only: could be -999999 (1,0), 0 (0,1), or neg for red light
                 { //ensure the order of the packet is in L1,L2,R1,R2-  Will not receive a start if timeout or breakout is less than driver timer - we check on Hardware Initialization
                     // For example, 4523 becomes 0.4523 s. A negative raw value is kept as a
                     // negative reaction time.
-                    newReactionTime = (decimal)tempReactionTime / 10000.0m;
-                    raceArgs.runL.RT = newReactionTime;
+                    newTime = rawTime / 10000.0m;
+                    raceArgs.runL.RT = newTime;
                 }
-                tempReactionTime = Helpers.StrToLong(startData[1]);
-                if (tempReactionTime != -999999 ) //xtreme only: could be -999999 (1,0), 0 (0,1), or neg for red light
+                rawTime = Helpers.StrToLong(startData[1]);
+                if (rawTime != -999999 ) //xtreme only: could be -999999 (1,0), 0 (0,1), or neg for red light
                 {
-                    newReactionTime = (decimal)tempReactionTime / 10000.0m;
-                    raceArgs.runR.RT = newReactionTime;
+                    newTime = rawTime / 10000.0m;
+                    raceArgs.runR.RT = newTime;
                 }
                 //for start, we'll use the 60' times as start of raw timers for backup
-                tempReactionTime = Helpers.StrToLong(startData[2]);
-                if (tempReactionTime != -999999)  //we're sending the incorrect type of sensor into dp903 from xtreme_v2 naming
+                rawTime = Helpers.StrToLong(startData[2]);
+                if (rawTime != -999999)  //we're sending the incorrect type of sensor into dp903 from xtreme_v2 naming
                 {
-                    newReactionTime = (decimal)tempReactionTime / 10000.0m;
-                    raceArgs.runL.IT1 = newReactionTime;
+                    newTime = rawTime / 10000.0m;
+                    raceArgs.runL.IT1 = newTime;
                 }
-                tempReactionTime = Helpers.StrToLong(startData[3]);
-                if (tempReactionTime != -999999)
+                rawTime = Helpers.StrToLong(startData[3]);
+                if (rawTime != -999999)
                 {
-                    newReactionTime = (decimal)tempReactionTime / 10000.0m;
-                    raceArgs.runR.IT1 = newReactionTime;
+                    newTime = rawTime / 10000.0m;
+                    raceArgs.runR.IT1 = newTime;
                 }
             }
             //Finish response F:---5203Ch05923Da, finish clock will be checked because of matching counter.   Could be MM speed
@@ -759,7 +753,7 @@ namespace DP900sqlite_202005
                 // with ET 0. Values at or below -60000 (-6 s) are rejected.
                 if (tempET > -60000 && raceArgs.runL.ET == 0)
                 {
-                    raceArgs.runL.TT = (decimal)tempET / 10000.0m;  //convert to true decimal time
+                    raceArgs.runL.TT = tempET / 10000.0m;  //convert to true decimal time
                     // TT runs from the same point as the reaction time, so ET subtracts it. TT
                     // 112345 gives 11.2345 s, and minus RT 0.4523 gives ET 10.7822.
                     raceArgs.runL.ET = raceArgs.runL.TT - raceArgs.runL.RT;
@@ -770,14 +764,14 @@ namespace DP900sqlite_202005
                     }
                     else
                     {
-                        raceArgs.runL.ITspeed = (decimal)Helpers.StrToLong(finishData[0]) / 10000.0m;
+                        raceArgs.runL.ITspeed = Helpers.StrToLong(finishData[0]) / 10000.0m;
                         raceArgs.runL.Speed = Globals.Controller.CalculateSpeed(raceArgs.runL.ITspeed, raceArgs.runL.TT);
                     }
                 }
                 tempET = Helpers.StrToLong(finishData[3]);
                 if (tempET > -60000 && raceArgs.runR.ET == 0)
                 {
-                    raceArgs.runR.TT = (decimal)tempET / 10000.0m;  //convert to true decimal time
+                    raceArgs.runR.TT = tempET / 10000.0m;  //convert to true decimal time
                     raceArgs.runR.ET = raceArgs.runR.TT - raceArgs.runR.RT;
                     if (Helpers.StrToLong(finishData[1]) == -999999)
                     {
@@ -788,7 +782,7 @@ namespace DP900sqlite_202005
                     }
                     else
                     {
-                        raceArgs.runR.ITspeed = (decimal)Helpers.StrToLong(finishData[1]) / 10000.0m;
+                        raceArgs.runR.ITspeed = Helpers.StrToLong(finishData[1]) / 10000.0m;
                         raceArgs.runR.Speed = Globals.Controller.CalculateSpeed(raceArgs.runR.ITspeed, raceArgs.runR.TT);
                     }
                 }
@@ -812,7 +806,7 @@ namespace DP900sqlite_202005
                     }
                     else
                     {
-                        raceArgs.runL.ITspeed = (decimal)tempValue / 10000.0m;
+                        raceArgs.runL.ITspeed = tempValue / 10000.0m;
                         raceArgs.runL.Speed = Globals.Controller.CalculateSpeed(raceArgs.runL.ITspeed, raceArgs.runL.TT);
                     }
                     tempValue = Helpers.StrToLong(finishData[1]);
@@ -823,7 +817,7 @@ namespace DP900sqlite_202005
                     }
                     else
                     {
-                        raceArgs.runR.ITspeed = (decimal)tempValue / 10000.0m;
+                        raceArgs.runR.ITspeed = tempValue / 10000.0m;
                         raceArgs.runR.Speed = Globals.Controller.CalculateSpeed(raceArgs.runR.ITspeed, raceArgs.runR.TT);
                     }
 

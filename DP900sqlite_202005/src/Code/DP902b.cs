@@ -70,7 +70,7 @@ namespace DP900sqlite_202005.Code
             // Removing before adding keeps exactly one handler attached however many races are
             // started.
             pollSensorsTimer.Elapsed += OnPollSensorsTimerEvent;
-            pollSensorsTimer.Interval = 50;
+            pollSensorsTimer.Interval = (int)eTimer.pollSensors;
             pollSensorsTimer.Enabled = true;
 
 
