@@ -44,26 +44,26 @@ namespace DP900sqlite_202005
             Random r = new Random();
             // Random.Next excludes its upper bound, so RT falls between -0.0020 and 0.0099 s and
             // can be negative.
-            args.runL.RT = (decimal)r.Next(-20, 100) / 10000.0m;
-            args.runL.IT1 = args.runL.RT + (decimal)r.Next(1000, 4000) / 10000.0m;
-            args.runL.IT2 = args.runL.IT1 + (decimal)r.Next(5000, 6000) / 10000.0m;
-            args.runL.IT3 = args.runL.IT2 + (decimal)r.Next(5000, 6000) / 10000.0m;
+            args.runL.RT = r.Next(-20, 100) / 10000.0m;
+            args.runL.IT1 = args.runL.RT + r.Next(1000, 4000) / 10000.0m;
+            args.runL.IT2 = args.runL.IT1 + r.Next(5000, 6000) / 10000.0m;
+            args.runL.IT3 = args.runL.IT2 + r.Next(5000, 6000) / 10000.0m;
             args.runL.LaneNum = 1;
-            args.runL.ITspeed = args.runL.IT3 + (decimal)r.Next(60000, 70000) / 10000.0m;
+            args.runL.ITspeed = args.runL.IT3 + r.Next(60000, 70000) / 10000.0m;
             // The left lane adds 0.0100 to 0.0419 s after ITspeed. The right lane uses a wider
             // range, up to 0.1199 s.
-            args.runL.TT = args.runL.ITspeed + (decimal)r.Next(100, 420) / 10000.0m;
+            args.runL.TT = args.runL.ITspeed + r.Next(100, 420) / 10000.0m;
             // ET excludes reaction time: a TT of 7.5000 with an RT of 0.0050 gives an ET of
             // 7.4950.
             args.runL.ET = args.runL.TT - args.runL.RT;
 
-            args.runR.RT = (decimal)r.Next(-22, 100) / 10000.0m;
-            args.runR.IT1 = args.runR.RT + (decimal)r.Next(1000, 4000) / 10000.0m;
-            args.runR.IT2 = args.runR.IT1 + (decimal)r.Next(5000, 6000) / 10000.0m;
-            args.runR.IT3 = args.runR.IT2 + (decimal)r.Next(5000, 6000) / 10000.0m;
+            args.runR.RT = r.Next(-22, 100) / 10000.0m;
+            args.runR.IT1 = args.runR.RT + r.Next(1000, 4000) / 10000.0m;
+            args.runR.IT2 = args.runR.IT1 + r.Next(5000, 6000) / 10000.0m;
+            args.runR.IT3 = args.runR.IT2 + r.Next(5000, 6000) / 10000.0m;
             args.runR.LaneNum = 2;
-            args.runR.ITspeed = args.runR.IT3 + (decimal)r.Next(60000, 70000) / 10000.0m;
-            args.runR.TT = args.runR.ITspeed + (decimal)r.Next(100, 1200) / 10000.0m;
+            args.runR.ITspeed = args.runR.IT3 + r.Next(60000, 70000) / 10000.0m;
+            args.runR.TT = args.runR.ITspeed + r.Next(100, 1200) / 10000.0m;
             args.runR.ET = args.runR.TT - args.runR.RT;
 
             // Speeds and the winner need every time in place, so they come after both lanes are
@@ -93,18 +93,18 @@ namespace DP900sqlite_202005
             args.runR = run2;
             Random r = new Random();
             args.runL.RT = (decimal)-0.0009;
-            args.runL.IT1 = args.runL.RT + (decimal)r.Next(1000, 4000) / 10000.0m;
-            args.runL.IT2 = args.runL.IT1 + (decimal)r.Next(5000, 6000) / 10000.0m;
-            args.runL.IT3 = args.runL.IT2 + (decimal)r.Next(5000, 6000) / 10000.0m;
+            args.runL.IT1 = args.runL.RT + r.Next(1000, 4000) / 10000.0m;
+            args.runL.IT2 = args.runL.IT1 + r.Next(5000, 6000) / 10000.0m;
+            args.runL.IT3 = args.runL.IT2 + r.Next(5000, 6000) / 10000.0m;
             args.runL.LaneNum = 1;
             args.runL.TT = (decimal)0.6990;
             args.runL.ET = args.runL.TT - args.runL.RT;
             args.runL.ITspeed = args.runL.TT - (decimal)0.050;
 
             args.runR.RT = (decimal)-0.005;
-            args.runR.IT1 = args.runR.RT + (decimal)r.Next(1000, 4000) / 10000.0m;
-            args.runR.IT2 = args.runR.IT1 + (decimal)r.Next(5000, 6000) / 10000.0m;
-            args.runR.IT3 = args.runR.IT2 + (decimal)r.Next(5000, 6000) / 10000.0m;
+            args.runR.IT1 = args.runR.RT + r.Next(1000, 4000) / 10000.0m;
+            args.runR.IT2 = args.runR.IT1 + r.Next(5000, 6000) / 10000.0m;
+            args.runR.IT3 = args.runR.IT2 + r.Next(5000, 6000) / 10000.0m;
             args.runR.LaneNum = 2;
             args.runR.ITspeed = (decimal)0.7000;
             args.runR.TT = (decimal)0.701;
