@@ -151,10 +151,9 @@ namespace DP900sqlite_202005
         public void UpdateLoggedRaces()
         {
             List<RunModel> runs = DataAccess.GetLastRaces(10);
-            string font = "";
-            string s;
+            string rows = "";
+            string row;
             string pos = "0";
-            font = "";
 
             foreach (var run in runs)
             {
@@ -171,7 +170,7 @@ namespace DP900sqlite_202005
                     // Each column has a fixed width so rows line up under the header. "#.###"
                     // prints no leading zero: an ET of 0.5 shows as ".5", and zero shows as an
                     // empty field.
-                    s = run.id.ToString().PadRight(6) +
+                    row = run.id.ToString().PadRight(6) +
                         run.LaneNum.ToString().PadRight(2) +
                         WebUtility.HtmlEncode(r1.Name.PadExact(16)) +
                         WebUtility.HtmlEncode(c1.Name.PadExact(16)) +
@@ -180,13 +179,13 @@ namespace DP900sqlite_202005
                         run.Speed.ToString("000.0").PadRight(10) +
                         pos;
 
-                    font = font + s + "<br>";
+                    rows = rows + row + "<br>";
                 }
             }
 
             // These widths must match the row widths (6, 2, 16, 16, 10, 10, 10), or the labels
             // drift off their columns.
-            string h = "ID".PadRight(6)
+            string columnHeaders = "ID".PadRight(6)
                 + "L".PadRight(2)
                 + "RACER".PadExact(16)
                 + "CAR".PadExact(16)
@@ -198,7 +197,7 @@ namespace DP900sqlite_202005
 
             string topsect = "<div class=\"bracket\">" +
                 DateTime.Now.ToString("yyMMdd HH:mm:ss") + "<br>" +
-                h + font +
+                columnHeaders + rows +
                 "</div>";
 
             using ( StreamWriter outputFile = new StreamWriter(MyFiles.myDataPath + @"aLoggedRaces.html"))
@@ -215,7 +214,7 @@ namespace DP900sqlite_202005
             // previous one. Sorting comes before rendering because rows are written in list order.
             Bracket.LoadBrackets();
             Bracket.SortListByRaceNumAndLane();
-            SortGridOnRaceNum();
+            UpdateBracketPage();
         }
 
 
@@ -223,16 +222,14 @@ namespace DP900sqlite_202005
         /// Writes aBracket.html with the current round's entries only. Win 1 and 2 show as W and L,
         /// and 0 shows as blank. Entries whose racer lookup returns null are skipped.
         /// </summary>
-        void SortGridOnRaceNum()
+        void UpdateBracketPage()
         {
-            string font = "";
-            string s;
+            string rows = "";
+            string row;
             string pos = "0";
 
 
             int round = Bracket.GetCurrentRound();
-
-            font = "";
 
             foreach (DP900Library.BracketModel br in Bracket.bracketList)
             {
@@ -248,7 +245,7 @@ namespace DP900sqlite_202005
 
                     if (r1 != null)
                     {
-                        s =
+                        row =
                         br.Round.ToString().PadRight(3) +
                         br.RaceNum.ToString().PadRight(4) +
                         WebUtility.HtmlEncode(r1.Name.PadExact(16)) +
@@ -256,7 +253,7 @@ namespace DP900sqlite_202005
                         br.Lane.ToString().PadRight(2) +
                         pos;
 
-                        font = font + s + "<br>";
+                        rows = rows + row + "<br>";
                     }
                 }
             }
@@ -264,7 +261,7 @@ namespace DP900sqlite_202005
 
             string topsect = "<div class=\"bracket\">" +
                 DateTime.Now.ToString("yyMMdd HH:mm:ss") + "<br>" +
-                font +
+                rows +
                 "</div>";
 
             using ( StreamWriter outputFile = new StreamWriter(MyFiles.myDataPath + @"aBracket.html"))
