@@ -67,12 +67,12 @@ namespace DP900sqlite_202005.Code
             {
                 // Applied in ascending display order because each DisplayIndex assignment shifts
                 // other columns.
-                foreach (var colIndex in columnOrderList.OrderBy(i => i.DisplayIndex))
+                foreach (var item in columnOrderList.OrderBy(i => i.DisplayIndex))
                 {
                     // The saved list must match the current columns; an extra index throws.
-                    this.Columns[(int)(colIndex.ColumnIndex)].DisplayIndex = colIndex.DisplayIndex;
-                    this.Columns[(int)(colIndex.ColumnIndex)].Visible = colIndex.Visible;
-                    this.Columns[(int)(colIndex.ColumnIndex)].Width = colIndex.Width;
+                    this.Columns[item.ColumnIndex].DisplayIndex = item.DisplayIndex;
+                    this.Columns[item.ColumnIndex].Visible = item.Visible;
+                    this.Columns[item.ColumnIndex].Width = item.Width;
                 }
             }
         }

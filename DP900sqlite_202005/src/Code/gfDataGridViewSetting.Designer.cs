@@ -12,8 +12,7 @@ namespace DP900sqlite_202005.Code
 		{
 			get
 			{
-				object obj = this["ColumnOrder"];
-				return obj as Dictionary<string, List<ColumnOrderItem>>;
+				return this["ColumnOrder"] as Dictionary<string, List<ColumnOrderItem>>;
 			}
 			set
 			{

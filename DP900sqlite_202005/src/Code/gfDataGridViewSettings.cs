@@ -5,13 +5,13 @@ namespace DP900sqlite_202005.Code
         /// <summary>
         /// One synchronized instance shared by every grid for reads and saves.
         /// </summary>
-        static gfDataGridViewSetting _defaultInstace =
+        static gfDataGridViewSetting _defaultInstance =
             (gfDataGridViewSetting)
             Synchronized(new gfDataGridViewSetting());
 
         public static gfDataGridViewSetting Default
         {
-            get { return _defaultInstace; }
+            get { return _defaultInstance; }
         }
     }
 }
