@@ -115,24 +115,24 @@ namespace DP900sqlite_202005
         {
             // A new PrintDocument starts on the system default printer; both combos preselect it.
             PrintDocument doc = new PrintDocument();
-            String opdf = doc.PrinterSettings.PrinterName;
+            String defaultPrinter = doc.PrinterSettings.PrinterName;
 
             //Get All available printers and add it to both combo boxes
-            foreach (String sPrinters in PrinterSettings.InstalledPrinters)
+            foreach (String printer in PrinterSettings.InstalledPrinters)
             {
-                cmbTimeSlipPrinter.Items.Add(sPrinters);
-                if (sPrinters == opdf)
+                cmbTimeSlipPrinter.Items.Add(printer);
+                if (printer == defaultPrinter)
                 {
-                    cmbTimeSlipPrinter.SelectedIndex = cmbTimeSlipPrinter.Items.IndexOf(sPrinters);
+                    cmbTimeSlipPrinter.SelectedIndex = cmbTimeSlipPrinter.Items.IndexOf(printer);
                 }
             }
 
-            foreach (String sPrinters in PrinterSettings.InstalledPrinters)
+            foreach (String printer in PrinterSettings.InstalledPrinters)
             {
-                cmbRegularPrinter.Items.Add(sPrinters);
-                if (sPrinters == opdf)
+                cmbRegularPrinter.Items.Add(printer);
+                if (printer == defaultPrinter)
                 {
-                    cmbRegularPrinter.SelectedIndex = cmbRegularPrinter.Items.IndexOf(sPrinters);
+                    cmbRegularPrinter.SelectedIndex = cmbRegularPrinter.Items.IndexOf(printer);
                 }
             }
 
