@@ -78,10 +78,10 @@ namespace DP900Library
             runRight.ET_DI = runRight.ET - runRight.Dialin;
 
 
-            // Both start at 2; the later checks mostly set only the winner's Position, so the
-            // loser keeps this value.
-            runRight.Position = 2;
-            runLeft.Position = 2;
+            // Both start as the loser; the later checks mostly set only the winner's Position, so
+            // the loser keeps this value.
+            runRight.Position = ((int)(Enumerations.PositionRaceWinner.loser));
+            runLeft.Position = ((int)(Enumerations.PositionRaceWinner.loser));
 
             //See if we have a BYE 
             if (DataAccess.GetCarById(runLeft.CarId).Name == "--BYE--")

@@ -653,7 +653,7 @@ namespace DP900sqlite_202005
                     subtractRTfromTimes(raceArgs);
                     Globals.Controller.ComputeRaceWinner(raceArgs.runL, raceArgs.runR);
                     // Any result other than left Position 1 flashes lane "2".
-                    if (raceArgs.runL.Position == 1)
+                    if (raceArgs.runL.Position == (int)Enumerations.PositionRaceWinner.winner)
                     {
                         Globals.Hardware.FlashGreenLight("1");
                     }

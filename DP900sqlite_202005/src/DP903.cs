@@ -830,7 +830,7 @@ namespace DP900sqlite_202005
                     Globals.Controller.ComputeRaceWinner(raceArgs.runL, raceArgs.runR);
                     // The left lane is lit only when it holds position 1. Any other value,
                     // including a tie, lights the right lane.
-                    if (raceArgs.runL.Position == 1)
+                    if (raceArgs.runL.Position == (int)Enumerations.PositionRaceWinner.winner)
                     {
                         Globals.Hardware.FlashGreenLight("1");
                     }

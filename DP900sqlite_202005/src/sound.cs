@@ -60,7 +60,7 @@ namespace DP900sqlite_202005
             {
                 // Any position other than 1 for the left lane, including a tie, is announced as a
                 // right lane win.
-                if (args.runL.Position == 1)
+                if (args.runL.Position == (int)Enumerations.PositionRaceWinner.winner)
                 {
                     reader.SpeakAsync("left lane won");
                 }

@@ -157,9 +157,9 @@ namespace DP900sqlite_202005
 
             foreach (var run in runs)
             {
-                if (run.Position == 1)
+                if (run.Position == (int)Enumerations.PositionRaceWinner.winner)
                     pos = "W";
-                if (run.Position == 2)
+                if (run.Position == (int)Enumerations.PositionRaceWinner.loser)
                     pos = "L";
                 if (run.Position == 0)
                     pos = "";
